@@ -1,0 +1,36 @@
+using DALRITRO.Serializer;
+
+using UnityEngine;
+
+namespace Gen
+{
+	/// <summary>
+	/// Kinds of journal notification; values are positional, so new kinds must go at the end to
+	/// keep stored or sent entries valid.
+	/// </summary>
+	public enum FJournalEntryType
+	{
+		COMMON,
+		PUBLICATION_COMMENT,
+		PUBLICATION_LIKE,
+		PUBLICATION_BAN,
+		SELFIE_BAN,
+		CHALLENGE_FINISH_VOTE,
+		CHALLENGE_FINISH_RANK,
+		CHALLENGE_TOP,
+		CHALLENGE_FRIEND_WINNER,
+		AUCTION_OVERBET,
+		AUCTION_WINNER,
+		USER_ADD_FAVORITE_TOWER,
+		INVITED_USER_UPLOADED_SELFIE,
+		INVITED_USER_DELETED_SELFIE,
+		REGULAR_TOWER_PAYMENT,
+		REGULAR_PAYMENT_NOTIFICATION,
+		SYMPATHY,
+		VISION_AUTOBAN,
+		VISION_MODERATION,
+		AVATAR_AUTOBAN,
+		FRIEND_REQUEST,
+		ACCEPT_FRIEND_REQUEST
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// Store product data together with its receipt. Fields follow alphabetical order: currency,
+	/// localizedPrice, localizedPriceStr, productId, receiptStr.
+	/// </summary>
+	[Serializable]
+	public class FProduct : DALRITRO.Serializer.FObject
+	{
+
+		public string productId;
+		public string receiptStr;
+		public string localizedPriceStr;
+		public string currency;
+		public double localizedPrice;
+
+		public FProduct ()
+		{
+		}
+
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			currency = ((string)stream.ReadUtfString ());
+			// The price is a double here, while FPurchaseResult uses floats. The matching write
+			// must stay WriteDouble.
+			localizedPrice = ((double)stream.ReadDouble ());
+			localizedPriceStr = ((string)stream.ReadUtfString ());
+			productId = ((string)stream.ReadUtfString ());
+			receiptStr = ((string)stream.ReadUtfString ());
+		}
+
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			stream.WriteUtfString (currency);
+			stream.WriteDouble (localizedPrice);
+			stream.WriteUtfString (localizedPriceStr);
+			stream.WriteUtfString (productId);
+			stream.WriteUtfString (receiptStr);
+		}
+	}
+
+}

@@ -1,0 +1,44 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// Purchase outcome. revenue and netRevenue are 32-bit floats, and netRevenue is read before
+	/// quantity because the order is alphabetical.
+	/// </summary>
+	[Serializable]
+	public class FPurchaseResult : DALRITRO.Serializer.FObject
+	{
+
+		public string transactionId;
+		public string currency;
+		public int quantity;
+		public float revenue;
+		public float netRevenue;
+
+		public FPurchaseResult ()
+		{
+		}
+
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			currency = ((string)stream.ReadUtfString ());
+			netRevenue = ((float)stream.ReadFloat ());
+			quantity = ((int)stream.ReadInt32 ());
+			revenue = ((float)stream.ReadFloat ());
+			transactionId = ((string)stream.ReadUtfString ());
+		}
+
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			stream.WriteUtfString (currency);
+			stream.WriteFloat (netRevenue);
+			stream.WriteInt32 (quantity);
+			stream.WriteFloat (revenue);
+			stream.WriteUtfString (transactionId);
+		}
+	}
+
+}

@@ -1,0 +1,41 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// Name length limits. The order is max first, max last, min first, min last. Swapping two of
+	/// these fields would silently swap the limits.
+	/// </summary>
+	[Serializable]
+	public class FRegistrationConfig : DALRITRO.Serializer.FObject
+	{
+
+		public int minFirstNameLength;
+		public int maxFirstNameLength;
+		public int minLastNameLength;
+		public int maxLastNameLength;
+
+		public FRegistrationConfig ()
+		{
+		}
+
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			maxFirstNameLength = ((int)stream.ReadInt32 ());
+			maxLastNameLength = ((int)stream.ReadInt32 ());
+			minFirstNameLength = ((int)stream.ReadInt32 ());
+			minLastNameLength = ((int)stream.ReadInt32 ());
+		}
+
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			stream.WriteInt32 (maxFirstNameLength);
+			stream.WriteInt32 (maxLastNameLength);
+			stream.WriteInt32 (minFirstNameLength);
+			stream.WriteInt32 (minLastNameLength);
+		}
+	}
+
+}

@@ -1,0 +1,40 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// Tower choice offered for a selfie invitation. id is static, and secondsLeft comes last.
+	/// </summary>
+	[Serializable]
+	public class FSelfieInviteTowerItem : DALRITRO.Serializer.FObject
+	{
+
+		public FUUID id;
+		public string name;
+		public string challenge;
+		public int secondsLeft;
+
+		public FSelfieInviteTowerItem ()
+		{
+		}
+
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			challenge = ((string)stream.ReadUtfString ());
+			id = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
+			name = ((string)stream.ReadUtfString ());
+			secondsLeft = ((int)stream.ReadInt32 ());
+		}
+
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			stream.WriteUtfString (challenge);
+			stream.WriteStaticObject (id);
+			stream.WriteUtfString (name);
+			stream.WriteInt32 (secondsLeft);
+		}
+	}
+
+}

@@ -1,0 +1,37 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// A comment shown inside a publication. anonymously comes first, then text, then username.
+	/// </summary>
+	[Serializable]
+	public class FSimpleComment : DALRITRO.Serializer.FObject
+	{
+
+		public string username;
+		public string text;
+		public bool anonymously;
+
+		public FSimpleComment ()
+		{
+		}
+
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			anonymously = ((bool)stream.ReadBoolean ());
+			text = ((string)stream.ReadUtfString ());
+			username = ((string)stream.ReadUtfString ());
+		}
+
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			stream.WriteBoolean (anonymously);
+			stream.WriteUtfString (text);
+			stream.WriteUtfString (username);
+		}
+	}
+
+}

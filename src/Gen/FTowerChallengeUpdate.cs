@@ -1,0 +1,51 @@
+using System;
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+	/// <summary>
+	/// Challenge state for a tower. invitedSelfieUser is a dynamic FSimpleUser and sits between the
+	/// two upload flags and isChallenge.
+	/// </summary>
+	[Serializable]
+	public class FTowerChallengeUpdate : FBaseItemUpdate
+	{
+
+		public bool currentUserCanUploadImage;
+		public bool currentUserHasDeletedImage;
+		public string taskTitle;
+		public long ttlNextWorkflowStep;
+		public bool isChallenge;
+		public FSimpleUser invitedSelfieUser;
+
+		public FTowerChallengeUpdate ()
+		{
+		}
+
+		override
+		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
+		{
+			base.ReadExternal (stream);
+			currentUserCanUploadImage = ((bool)stream.ReadBoolean ());
+			currentUserHasDeletedImage = ((bool)stream.ReadBoolean ());
+			invitedSelfieUser = ((FSimpleUser)stream.ReadDynamicObject ());
+			isChallenge = ((bool)stream.ReadBoolean ());
+			taskTitle = ((string)stream.ReadUtfString ());
+			ttlNextWorkflowStep = ((long)stream.ReadInt64 ());
+		}
+
+		override
+		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)
+		{
+			base.WriteExternal (stream);
+			stream.WriteBoolean (currentUserCanUploadImage);
+			stream.WriteBoolean (currentUserHasDeletedImage);
+			stream.WriteDynamicObject (invitedSelfieUser);
+			stream.WriteBoolean (isChallenge);
+			stream.WriteUtfString (taskTitle);
+			stream.WriteInt64 (ttlNextWorkflowStep);
+		}
+	}
+
+}

@@ -1,0 +1,6 @@
+using FullSerializer;
+using Timeline.Services;
+
+namespace Gen
+{
+}

@@ -1,0 +1,72 @@
+using System;
+
+namespace net.dalnotro.ssg.util
+{
+	/// <summary>
+	/// Immutable key and value pair.
+	/// </summary>
+	public class InterpolatorEntry<K, V>
+	{
+		private readonly K key;
+		private readonly V value;
+		public InterpolatorEntry(K key, V value)
+		{
+			this.key = key;
+			this.value = value;
+		}
+
+		public InterpolatorEntry()
+		{
+			this.key = default(K);
+			this.value = default(V);
+		}
+
+		public virtual K getKey()
+		{
+			return key;
+		}
+
+		public virtual V getValue()
+		{
+			return value;
+		}
+
+		public override bool Equals(object o)
+		{
+			if (this == o)
+			{
+				return true;
+			}
+			if (o == null || GetType() != o.GetType())
+			{
+				return false;
+			}
+			InterpolatorEntry<K, V> entry = (InterpolatorEntry<K, V>)o;
+			// Key and value must be non-null for Equals and GetHashCode.
+			object __object = key;
+			if (!__object.Equals(entry.key))
+			{
+				return false;
+			}
+			object __object0 = value;
+			return __object0.Equals(entry.value);
+		}
+
+		public override int GetHashCode()
+		{
+			int result;
+			object __object = key;
+			result = __object.GetHashCode();
+			// Hash is 31 times the key hash plus the value hash.
+			int __result = 31 * result;
+			object __object0 = value;
+			result = __result + __object0.GetHashCode();
+			return result;
+		}
+
+		public override string ToString()
+		{
+			return "InterpolatorEntry{" + "key=" + key + ", value=" + value + '}';
+		}
+	}
+}
