@@ -1,6 +1,4 @@
 using System;
-using FullSerializer;
-using Timeline.Services;
 
 namespace Gen
 {

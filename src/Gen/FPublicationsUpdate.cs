@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FullSerializer;
-using Timeline.Services;
 
 namespace Gen
 {

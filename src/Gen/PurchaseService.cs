@@ -2,14 +2,9 @@
 // </auto-generated>
 
 using System;
-using SC.Util;
-using SC.Framework.Service;
-using SC.Common.Service;
-using SC.Common.Service.Proxy;
+using Service;
 using DALRITRO.Client;
-using SC.Response;
 using Gen;
-using Gen.SC.Response;
 
 namespace Gen {
 

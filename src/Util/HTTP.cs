@@ -1,8 +1,5 @@
 using System;
 using System.Collections;
-using Di.Interface;
-using DALRITRO.Main.Server;
-using DALRITRO.Main.Server.DTO.Share;
 using UnityEngine;
 using UnityEngine.Networking;
 

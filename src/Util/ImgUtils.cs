@@ -1,6 +1,4 @@
 using Gen;
-using net.dalnotro.ssg.server;
-using DALRITRO.Main.Server;
 using DALRITRO.Main;
 
 namespace Util

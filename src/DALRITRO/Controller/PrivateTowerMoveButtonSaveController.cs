@@ -23,7 +23,7 @@ namespace DALRITRO.Controller
             // Переносим башню
             net.dalnotro.ssg.game.go.LatLon towerPosition = MapFeaturesController.i.Map.LatLonPosition(Tower.GetPos());
             Main.GameContext.i.webViewBridge.MovePrivateTower(
-                Gen.FUUIDUtils.toString(Tower.GetTowerId()),
+                FUUIDUtils.toString(Tower.GetTowerId()),
                 MapFeaturesController.i.Map.WorldCenter.latitude,
                 MapFeaturesController.i.Map.WorldCenter.longitude,
                 towerPosition.latitude,

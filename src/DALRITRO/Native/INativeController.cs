@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using SC.Component;
+using DALRITRO.Component;
 
 namespace DALRITRO.Native
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using game.util;
-using game.view.puzzle.map.renderer;
 using GoMap;
 using net.dalnotro.ssg.game.go;
 using DALRITRO.Controller;
-using SC.Data.Controller;
 using DALRITRO.Main;
 using UnityEngine;
 
@@ -254,7 +252,7 @@ namespace GoMap.Scripts
                                 Input.location.lastData.longitude) > 1)
                         {
                             UpdatePos(MapFeaturesController.Map.MapPosition(
-                                new LatLon(Input.location.lastData.latitude, Input.location.lastData.longitude)));
+                                new LatLon(Input.location.lastData.latitude, Input.location.lastData.longitude), 0));
                         }
                     }
                 }

@@ -4,7 +4,7 @@ using DALRITRO.Main;
 using game.util;
 using net.dalnotro.ssg.game.go;
 using net.dalnotro.ssg.game.util;
-using net.dalnotro.ssg.game.util.Grids;
+using static net.dalnotro.ssg.game.util.Grids;
 using DALRITRO.Controller;
 using UnityEngine;
 using Util;

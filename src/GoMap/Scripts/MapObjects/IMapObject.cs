@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using GoMap.Scripts.MapObjects;
 using DALRITRO.Controller;
 using DALRITRO.Client;
-using SimpleJSON;
 
-using Location;
 
 namespace GoMap.Scripts.MapObjects
 {

@@ -1,4 +1,3 @@
-using Assets.BattleAegis.Sources.Game.dalnotro.game.coordinates;
 using net.dalnotro.ssg.game.coordinates;
 using net.dalnotro.ssg.util;
 

@@ -266,6 +266,8 @@ namespace net.dalnotro.ssg.game.go {
     /// coarser zooms (16, 15, 14).
     /// </summary>
     public class Tile : IComparable<Tile> {
+        public const int BaseZoom = 16;
+
         /// Number between 14 and 16
         /// calculated by latitude through `calcZoom`
         public readonly int zoom;

@@ -1,6 +1,0 @@
-using FullSerializer;
-using Timeline.Services;
-
-namespace Gen
-{
-}
