@@ -259,6 +259,12 @@ namespace DALRITRO.Native
             return String.Empty;
         }
 
+        // The status bar height is laid out by the iOS side only, like the identifiers above.
+        float INativeController.GetStatusBarHeight()
+        {
+            return 0;
+        }
+
         String INativeController.GetAvailableLocales()
         {
             try
