@@ -4,6 +4,7 @@ using DALRITRO.Controller;
 using DALRITRO.Main;
 using GoMap.Scripts;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GoMapComponent = GoMap.Scripts.GoMap;
 
@@ -43,6 +44,46 @@ namespace Example
             context.MapServerHost = mapServerHost;
             contextObject.SetActive(true);
             return context;
+        }
+
+        /// <summary>
+        /// The screen point above a ground point, for the main camera, which looks straight down.
+        /// </summary>
+        public static Vector3 ScreenPoint(Vector3 ground)
+        {
+            Vector3 eye = Camera.main.transform.position;
+            float metresPerPixel = eye.y * Mathf.Tan(Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad) / (Screen.height * 0.5f);
+            return new Vector3(Screen.width * 0.5f + (ground.x - eye.x) / metresPerPixel, Screen.height * 0.5f + (ground.z - eye.z) / metresPerPixel, 0);
+        }
+
+        /// <summary>
+        /// What the event system does with a tap on an object at Input.mousePosition: the click
+        /// handlers among its active, enabled behaviours get it.
+        /// </summary>
+        public static void Tap(GameObject target)
+        {
+            Send<IPointerClickHandler>(target, (handler, data) => handler.OnPointerClick(data));
+        }
+
+        /// <summary>
+        /// A drag on an object that ends at Input.mousePosition.
+        /// </summary>
+        public static void Drag(GameObject target)
+        {
+            Send<IBeginDragHandler>(target, (handler, data) => handler.OnBeginDrag(data));
+            Send<IDragHandler>(target, (handler, data) => handler.OnDrag(data));
+            Send<IEndDragHandler>(target, (handler, data) => handler.OnEndDrag(data));
+        }
+
+        private static void Send<T>(GameObject target, Action<T, PointerEventData> handle)
+        {
+            foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+            {
+                if (behaviour is T handler && behaviour.isActiveAndEnabled)
+                {
+                    handle(handler, new PointerEventData(null) {position = Input.mousePosition});
+                }
+            }
         }
 
         private static GameObject MapView()

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DALRITRO.Controller;
+using Gen;
+using GoMap.Scripts;
+using GoMap.Scripts.MapObjects;
+using net.dalnotro.ssg.game.go;
+using UnityEngine;
+using Xunit;
+using Scene = Example.Scene;
+
+namespace Dalritro.Tests
+{
+    public class MapFeaturesTests : IClassFixture<StandInServers>
+    {
+        private const double Lat = 50.452686, Lon = 30.597583;
+        private readonly MapFeaturesController map;
+
+        public MapFeaturesTests(StandInServers servers)
+        {
+            servers.Scene();
+            map = MapFeaturesController.i;
+        }
+
+        private static FUUID Id(int n)
+        {
+            return FUUIDUtils.toFUUID(n.ToString("x32"));
+        }
+
+        private static double North(double metres) => Lat + metres / 111320.0;
+
+        private static double East(double metres) => Lon + metres / (111320.0 * Math.Cos(Lat * Math.PI / 180));
+
+        private static FMapTower Tower(int n, double north, double east) =>
+            new FMapTower {id = Id(n), latitude = North(north), longitude = East(east), skin = n % 3};
+
+        private static FMapUser User(int n, double north, double east) =>
+            new FMapUser {id = Id(n), latitude = North(north), longitude = East(east)};
+
+        private static FMapFeatures Snapshot(FMapTower[] towers, params FMapUser[] users) =>
+            new FMapFeatures {towers = towers.ToList(), users = users.ToList()};
+
+        private static GameObject[] Children(GameObject parent) =>
+            parent.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+
+        private static void Near(Vector3 expected, Vector3 actual) =>
+            Assert.True((expected - actual).magnitude < 1f, expected + " != " + actual);
+
+        [Fact]
+        public void SnapshotsAddRemoveAndMoveTowersAndPlayers()
+        {
+            map.UpdateMapFeatures(Snapshot(new[] {Tower(1, 100, 0), Tower(2, 0, -200)}, User(11, 0, 50), User(12, -300, 0)));
+            Assert.Equal(2, Children(map.towers).Length);
+            Near(new Vector3(0, 5, 100), map.objectPosMap[FUUIDUtils.toString(Id(1))] is MapTower t1 ? t1.GetPos() : default);
+            Assert.Equal(4, map.objectPosMap.Count);
+
+            map.UpdateMapFeatures(Snapshot(new[] {Tower(2, 0, -200)}, User(11, 40, 50)));
+            Assert.Single(Children(map.towers));
+            GameObject user = Assert.Single(Children(map.users));
+            Near(new Vector3(50, 10, 40), user.transform.position);
+            Assert.Equal(new[] {Id(2), Id(11)}.Select(FUUIDUtils.toString).OrderBy(k => k), map.objectPosMap.Keys.OrderBy(k => k));
+
+            map.Map.Rebase(North(100), Lon);
+            map.Rebase();
+            Near(new Vector3(50, 10, -60), user.transform.position);
+            Near(new Vector3(-200, 5, -100), Children(map.towers)[0].transform.position);
+        }
+
+        [Fact]
+        public void NearbyPlayersAreDrawnAsOneGroupAndSplitWhenOneWalksAway()
+        {
+            map.UpdateMapFeatures(Snapshot(new FMapTower[0], User(11, 0, 0), User(12, 5, 5), User(13, 500, 0)));
+            GameObject[] drawn = Children(map.users);
+            Assert.Equal(2, drawn.Length);
+            string ids = FUUIDUtils.toString(Id(11)) + "," + FUUIDUtils.toString(Id(12));
+            Assert.Equal(ids, drawn[0].GetComponent<OpenAggregatedUsersScreenController>().UserIds);
+            Assert.Equal(2, map.objectPosMap.Count);
+
+            map.UpdateMapFeatures(Snapshot(new FMapTower[0], User(11, 1, 0), User(12, 5, 5), User(13, 500, 0)));
+            Assert.Same(drawn[0], Children(map.users)[0]);
+            Near(new Vector3(0, 10, 1), drawn[0].transform.position);
+
+            map.UpdateMapFeatures(Snapshot(new FMapTower[0], User(11, 0, 0), User(12, 200, 0)));
+            Assert.True(drawn[0] == null && drawn[1] == null);
+            Assert.Equal(new[] {Id(11), Id(12)}.Select(FUUIDUtils.toString),
+                Children(map.users).Select(u => u.GetComponent<OpenUserScreenController>().UserId).OrderBy(k => k));
+            Assert.Equal(2, map.objectPosMap.Count);
+        }
+
+        [Fact]
+        public void TapsOnATowerAPlayerAndAGroupReachTheBridge()
+        {
+            map.UpdateMapFeatures(Snapshot(new[] {Tower(1, 100, 0)}, User(11, 0, 300), User(12, 0, 0), User(13, 3, 0)));
+            Scene.Tap(Children(map.towers)[0]);
+            Assert.Equal("WebViewBridge.openTower('" + FUUIDUtils.toString(Id(1)) + "');", AndroidDevice.EvaluatedJS().Last());
+
+            Scene.Tap(Children(map.users).Single(u => u.GetComponent<OpenUserScreenController>() != null));
+            Assert.Equal("WebViewBridge.openUser('" + FUUIDUtils.toString(Id(11)) + "');", AndroidDevice.EvaluatedJS().Last());
+
+            Scene.Tap(Children(map.users).Single(u => u.GetComponent<OpenAggregatedUsersScreenController>() != null));
+            Assert.Equal("WebViewBridge.openAggregatedUsers('" + FUUIDUtils.toString(Id(12)) + "," + FUUIDUtils.toString(Id(13)) + "');",
+                AndroidDevice.EvaluatedJS().Last());
+        }
+    }
+}
