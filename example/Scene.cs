@@ -17,13 +17,16 @@ namespace Example
     /// </summary>
     public static class Scene
     {
+        // Built once: GameContext's prefab asset holder keeps the first one it loads.
+        private static GameObject mapView;
+
         public static GameContext Build(string portalHost, string mapServerHost)
         {
             EngineLoop.Reset();
             AndroidDevice.Reset();
             Environment.SetEnvironmentVariable("DALRITRO_PORTAL_HOST", portalHost);
 
-            Resources.Register("Screens/MapView", MapView());
+            Resources.Register("Screens/MapView", mapView ?? (mapView = MapView()));
 
             foreach (Type type in typeof(GameContext).Assembly.GetTypes())
             {
