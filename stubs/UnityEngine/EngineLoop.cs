@@ -48,6 +48,7 @@ namespace UnityEngine
                 if (!b.started && Runs(b))
                 {
                     b.started = true;
+                    Awake(b);
                     if (Send(b, "Start") is IEnumerator routine)
                     {
                         b.StartCoroutine(routine);

@@ -39,7 +39,7 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public int layer { get; set; }
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parentTransform == null || transform.parentTransform.go.activeInHierarchy);
+        public bool activeInHierarchy => active && !destroyed && (transform.parentTransform == null || transform.parentTransform.go.activeInHierarchy);
 
         /// <summary>Activating wakes the components that have not woken yet.</summary>
         public void SetActive(bool value)
