@@ -210,17 +210,6 @@ namespace UnityEngine
             c.Advance();
             return c;
         }
-
-        internal static void Stop(Func<Coroutine, bool> which)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (which(c))
-                {
-                    c.done = true;
-                }
-            }
-        }
     }
 
     public static class Time
@@ -248,17 +237,10 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            EngineLoop.Stop(c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.Stop(c => c.owner == this && c.routine == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.Stop(c => c.owner == this);
+            if (routine != null)
+            {
+                routine.done = true;
+            }
         }
     }
 
@@ -282,7 +264,6 @@ namespace UnityEngine
         internal System.Threading.Tasks.Task task;
 
         public bool isDone => task == null || task.IsCompleted;
-        public float progress => isDone ? 1 : 0;
     }
 
     /// <summary>

@@ -25,19 +25,10 @@ namespace UnityEngine
             EngineLoop.objects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         public Transform transform { get; }
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool isStatic { get; set; }
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parentTransform == null || transform.parentTransform.go.activeInHierarchy);
 
@@ -88,13 +79,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var found = new List<T>();
-            Collect(this, found, true, false);
-            return found.ToArray();
-        }
-
         /// <summary>Depth first over this object and its children; only active objects unless includeInactive.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -105,11 +89,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, found, includeInactive, true);
+            Collect(this, found, includeInactive);
             return found.ToArray();
         }
 
-        private static void Collect<T>(GameObject go, List<T> found, bool includeInactive, bool children)
+        private static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
         {
             if (!includeInactive && !go.activeInHierarchy)
             {
@@ -122,12 +106,9 @@ namespace UnityEngine
                     found.Add(t);
                 }
             }
-            if (children)
+            foreach (Transform child in go.transform.children)
             {
-                foreach (Transform child in go.transform.children)
-                {
-                    Collect(child.go, found, includeInactive, true);
-                }
+                Collect(child.go, found, includeInactive);
             }
         }
     }
@@ -138,11 +119,6 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
 
         internal override Object NameHolder()
         {
@@ -151,7 +127,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
@@ -194,14 +169,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform p)

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
     }
 
@@ -22,9 +21,6 @@ namespace UnityEngine
     {
         public float latitude { get; set; }
         public float longitude { get; set; }
-        public float altitude { get; set; }
-        public float horizontalAccuracy { get; set; }
-        public double timestamp { get; set; }
     }
 
     /// <summary>The host sets isEnabledByUser, status and lastData; Start runs it only when the user enabled it.</summary>

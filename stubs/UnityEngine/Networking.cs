@@ -54,11 +54,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             exchange = new HttpExchange(new HttpRequestMessage(HttpMethod.Get, url));
         }
 
-        public string url { get; }
         public bool isDone => exchange.task.IsCompleted;
         public byte[] bytes => isDone && exchange.data != null ? exchange.data : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
@@ -88,11 +86,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? ""));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields));

@@ -196,7 +196,7 @@ namespace UnityEngine
         /// </summary>
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, isStatic = source.isStatic, layer = source.layer };
+            var go = new GameObject(source.name) { tag = source.tag, isStatic = source.isStatic };
             go.active = source.active;
             map[source] = go;
             map[source.transform] = go.transform;

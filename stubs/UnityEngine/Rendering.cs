@@ -37,50 +37,19 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
-
-        public Material material
-        {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
     {
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-    }
-
     public class Material : Object
     {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source) : this(source.shader)
-        {
-        }
-
-        public Shader shader { get; set; }
     }
 
     public class Texture : Object
