@@ -38,8 +38,11 @@ namespace UnityEngine
             Time.time = (float)now;
             while (pending.TryDequeue(out Coroutine started))
             {
-                coroutines.Add(started);
-                started.Advance();
+                if (started.owner != null && started.owner.go.activeInHierarchy)
+                {
+                    coroutines.Add(started);
+                    started.Advance();
+                }
             }
             behaviours.RemoveAll(b => b.destroyed);
             MonoBehaviour[] current = behaviours.ToArray();

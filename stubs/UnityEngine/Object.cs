@@ -176,14 +176,14 @@ namespace UnityEngine
                 rt.localRotation = st.rotation;
                 rt.localScale = st.lossyScale;
             }
-            if (parent != null)
-            {
-                rt.SetParent(parent, worldStays);
-            }
             if (position.HasValue)
             {
-                rt.position = position.Value;
-                rt.rotation = rotation;
+                rt.localPosition = position.Value;
+                rt.localRotation = rotation;
+            }
+            if (parent != null)
+            {
+                rt.SetParent(parent, worldStays || position.HasValue);
             }
             EngineLoop.AwakeTree(root);
             return (T)map[original];
