@@ -146,13 +146,15 @@ namespace net.dalnotro.ssg.game.util
 
 		/// <summary>
 		/// Walks backwards so slots that doDelete shifts toward the front have already been
-		/// checked.
+		/// checked. It starts below an empty slot, so a run that wraps past the last slot is also
+		/// walked from its end.
 		/// </summary>
 		public void removeAllIf(Grids.EntityVisitor<T> visitor)
 		{
 			object[] tab = table;
-			for (int i = table.Length - 1; i >= 0; i--)
+			for (int n = tab.Length, i = Array.IndexOf(tab, null); n > 0; n--)
 			{
+				i = (i == 0 ? tab.Length : i) - 1;
 				object item = tab[i];
 				if (item != null && visitor.visit((T)item))
 				{
