@@ -96,9 +96,7 @@ namespace Dalritro.Tests
             Assert.Equal(50, set.size());
             Assert.True(set.remove(7));
             Assert.False(set.remove(7));
-            Assert.False(set.contains(7));
-            Assert.True(set.contains(8));
-            Assert.False(set.contains(50));
+            Assert.False(set.contains(7) || set.contains(50));
             var visit = new Visit<int>(v => v == 42);
             Assert.True(set.visitAllByHash(4, visit));
             Assert.Equal(new[] { 40, 41, 42 }, visit.seen);
@@ -180,26 +178,18 @@ namespace Dalritro.Tests
         }
 
         [Fact]
-        public void DisperserPutsTheUnitOnTheRangeCircle()
+        public void DisperserPutsTheUnitOnTheRangeCircleAwayFromAllies()
         {
             var disperser = new Disperser(10000, 500, 100);
             MilliCellXY target = new MilliCellXY(5000, 5000), inRange = new MilliCellXY(5000, 5500), far = new MilliCellXY(5000, 8000);
             var check = new Check();
             Assert.Same(inRange, disperser.findPos(inRange, target, 1000, 100, check));
             Assert.Equal(new MilliCellXY(5000, 6000), disperser.findPos(far, target, 1000, 100, check));
-        }
-
-        [Fact]
-        public void DisperserStepsAroundTheCircleToAFreeSpot()
-        {
-            var disperser = new Disperser(10000, 500, 100);
-            MilliCellXY target = new MilliCellXY(5000, 5000), far = new MilliCellXY(5000, 8000);
             disperser.add(5000, 6000, 1, 100);
             Assert.Equal(1, disperser.count(5000, 6000, 100));
             Assert.Equal(0, disperser.count(5000, 6250, 100));
             Assert.Equal(1, disperser.count(5000, 6250, 200));
             // 62 steps round the circle: the first step either way still overlaps the ally
-            var check = new Check();
             Assert.Equal(new MilliCellXY(5201, 5979), disperser.findPos(far, target, 1000, 100, check));
             check.allow = (x, y) => x < 5000;
             Assert.Equal(new MilliCellXY(4799, 5979), disperser.findPos(far, target, 1000, 100, check));

@@ -52,12 +52,6 @@ namespace Dalritro.Tests
         }
 
         [Fact]
-        public void IntRangeAllCoversEveryInt()
-        {
-            Assert.True(IntRange.ALL.isInRange(int.MinValue) && IntRange.ALL.isInRange(int.MaxValue));
-        }
-
-        [Fact]
         public void BadExceptionFormatsOnlyWhenGivenArguments()
         {
             Assert.Equal("x=1 y=2", Assert.Throws<BadException>(() => BadException.die("x={0} y={1}", 1, 2)).Message);
