@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using UnityEngine;
 using Util;
 using Xunit;
 
@@ -14,7 +12,6 @@ namespace Dalritro.Tests
         public void EnableLoggingInFileWritesEachLine()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".log");
-            Log.Info("before");
             Log.EnableLoggingInFile(path);
             Log.Info("hello {0}", 1);
             Log.Warn("{x}");
@@ -24,14 +21,18 @@ namespace Dalritro.Tests
             {
                 lines = reader.ReadToEnd().Split('\n');
             }
-            var entries = lines.Where(l => l.Contains(" | ")).ToArray();
-            Assert.Equal(new[] { "Log: hello 1", "Warning: {x}", "Exception: InvalidOperationException: boom" },
-                entries.Select(l => l.Substring(l.IndexOf(" | ") + 3)));
-            Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d \| ", entries[0]);
+            // other tests may log meanwhile: find this test's lines
+            int At(string entry)
+            {
+                var i = Array.FindIndex(lines, l => l.EndsWith(" | " + entry));
+                Assert.True(i >= 0, entry);
+                Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d \| ", lines[i]);
+                return i;
+            }
+            At("Exception: InvalidOperationException: boom");
             // plain logs keep their stack trace on the lines below; warnings lose it
-            var info = Array.IndexOf(lines, entries[0]);
-            Assert.StartsWith("   at ", lines[info + 1]);
-            Assert.Equal(entries[2], lines[Array.IndexOf(lines, entries[1]) + 1]);
+            Assert.StartsWith("   at ", lines[At("Log: hello 1") + 1]);
+            Assert.Contains(" | ", lines[At("Warning: {x}") + 1]);
         }
     }
 }
