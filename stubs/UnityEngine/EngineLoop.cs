@@ -38,8 +38,11 @@ namespace UnityEngine
             Time.time = (float)now;
             while (pending.TryDequeue(out Coroutine started))
             {
-                coroutines.Add(started);
-                started.Advance();
+                if (started.owner != null && started.owner.go.activeInHierarchy)
+                {
+                    coroutines.Add(started);
+                    started.Advance();
+                }
             }
             behaviours.RemoveAll(b => b.destroyed);
             MonoBehaviour[] current = behaviours.ToArray();
@@ -48,6 +51,7 @@ namespace UnityEngine
                 if (!b.started && Runs(b))
                 {
                     b.started = true;
+                    Awake(b);
                     if (Send(b, "Start") is IEnumerator routine)
                     {
                         b.StartCoroutine(routine);
@@ -209,17 +213,6 @@ namespace UnityEngine
             c.Advance();
             return c;
         }
-
-        internal static void Stop(Func<Coroutine, bool> which)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (which(c))
-                {
-                    c.done = true;
-                }
-            }
-        }
     }
 
     public static class Time
@@ -247,17 +240,10 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            EngineLoop.Stop(c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.Stop(c => c.owner == this && c.routine == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.Stop(c => c.owner == this);
+            if (routine != null)
+            {
+                routine.done = true;
+            }
         }
     }
 
@@ -281,7 +267,6 @@ namespace UnityEngine
         internal System.Threading.Tasks.Task task;
 
         public bool isDone => task == null || task.IsCompleted;
-        public float progress => isDone ? 1 : 0;
     }
 
     /// <summary>

@@ -176,14 +176,14 @@ namespace UnityEngine
                 rt.localRotation = st.rotation;
                 rt.localScale = st.lossyScale;
             }
-            if (parent != null)
-            {
-                rt.SetParent(parent, worldStays);
-            }
             if (position.HasValue)
             {
-                rt.position = position.Value;
-                rt.rotation = rotation;
+                rt.localPosition = position.Value;
+                rt.localRotation = rotation;
+            }
+            if (parent != null)
+            {
+                rt.SetParent(parent, worldStays || position.HasValue);
             }
             EngineLoop.AwakeTree(root);
             return (T)map[original];
@@ -196,7 +196,7 @@ namespace UnityEngine
         /// </summary>
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, isStatic = source.isStatic, layer = source.layer };
+            var go = new GameObject(source.name) { tag = source.tag, isStatic = source.isStatic };
             go.active = source.active;
             map[source] = go;
             map[source.transform] = go.transform;
