@@ -55,13 +55,13 @@ namespace Example
         public static Vector3 ScreenPoint(Vector3 ground)
         {
             Vector3 eye = Camera.main.transform.position;
-            float metresPerPixel = eye.y * Mathf.Tan(Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad) / (Screen.height * 0.5f);
+            float metresPerPixel = eye.y * (float) Math.Tan(Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad) / (Screen.height * 0.5f);
             return new Vector3(Screen.width * 0.5f + (ground.x - eye.x) / metresPerPixel, Screen.height * 0.5f + (ground.z - eye.z) / metresPerPixel, 0);
         }
 
         /// <summary>
-        /// What the event system does with a tap on an object at Input.mousePosition: the click
-        /// handlers among its active, enabled behaviours get it.
+        /// What the event system does with a tap on an object at Input.mousePosition: its click
+        /// handler gets it if its behaviour is active and enabled.
         /// </summary>
         public static void Tap(GameObject target)
         {
@@ -80,12 +80,10 @@ namespace Example
 
         private static void Send<T>(GameObject target, Action<T, PointerEventData> handle)
         {
-            foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+            T handler = target.GetComponent<T>();
+            if (handler is Behaviour behaviour && behaviour.isActiveAndEnabled)
             {
-                if (behaviour is T handler && behaviour.isActiveAndEnabled)
-                {
-                    handle(handler, new PointerEventData(null) {position = Input.mousePosition});
-                }
+                handle(handler, new PointerEventData(null) {position = Input.mousePosition});
             }
         }
 

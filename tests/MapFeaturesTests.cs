@@ -1,7 +1,8 @@
 using System;
-using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DALRITRO.Controller;
+using DALRITRO.Main;
 using Gen;
 using GoMap.Scripts;
 using GoMap.Scripts.MapObjects;
@@ -101,6 +102,53 @@ namespace Dalritro.Tests
             Scene.Tap(Children(map.users).Single(u => u.GetComponent<OpenAggregatedUsersScreenController>() != null));
             Assert.Equal("WebViewBridge.openAggregatedUsers('" + FUUIDUtils.toString(Id(12)) + "," + FUUIDUtils.toString(Id(13)) + "');",
                 AndroidDevice.EvaluatedJS().Last());
+        }
+
+        [Fact]
+        public void MoveModePlacesTheTowerWithinTheRadiusThenSavesCancelsAndLeaves()
+        {
+            const string towerId = "7e000000-0000-0000-0000-000000000002";
+            Page.Call("UserLoggedIn", "true");
+            Page.Call("ClientSettings.SetToken", "tok");
+            Input.location.isEnabledByUser = true;
+            Input.location.lastData = new LocationInfo {latitude = (float) Lat, longitude = (float) Lon};
+            Page.Call("ShowMoveTowerMap", towerId, "50.4509", "30.595", "300", "50");
+            Assert.True(EngineLoop.RunUntil(map.IsMoveTowerMode));
+
+            GameObject tower = ((MapTower) map.objectPosMap[towerId]).GetGameObject();
+            Transform buttons = GameContext.i.GetMapScreen().transform.Find("TowerMoveButtonsCanvas(Clone)");
+            GameObject area = map.Map.transform.Find("TowerMoveArea(Clone)").gameObject;
+            Assert.Equal(3, Children(map.towers).Length);
+            Assert.Empty(Children(map.users));
+            Near(new Vector3(0, 5, 0), tower.transform.position);
+            int asked = AndroidDevice.EvaluatedJS().Count();
+            Scene.Tap(buttons.Find("ButtonSave").gameObject);
+            Scene.Tap(Children(map.towers).First(t => t != tower));
+            Assert.Equal(asked, AndroidDevice.EvaluatedJS().Count());
+
+            Input.mousePosition = Scene.ScreenPoint(new Vector3(30, 0, 40));
+            Scene.Tap(area);
+            Near(new Vector3(30, 5, 40), tower.transform.position);
+            Input.mousePosition = Scene.ScreenPoint(new Vector3(0, 0, -80));
+            Scene.Drag(tower.transform.Find("TowerMovePlatform(Clone)").gameObject);
+            Near(new Vector3(0, 5, -50), tower.transform.position);
+
+            Scene.Tap(buttons.Find("ButtonSave").gameObject);
+            string[] move = AndroidDevice.EvaluatedJS().Last().Split('(', ',', ')');
+            Assert.Equal(new[] {"WebViewBridge.movePrivateTower", "'" + towerId + "'", " 50.4509", " 30.595"}, move.Take(4));
+            Assert.Equal(50.4509 - 50 / 111320.0, double.Parse(move[4], CultureInfo.InvariantCulture), 5);
+            Assert.Equal(30.595, double.Parse(move[5], CultureInfo.InvariantCulture), 5);
+            Assert.Equal(" 300", move[6]);
+            Scene.Tap(buttons.Find("ButtonCancel").gameObject);
+            Assert.Equal("WebViewBridge.openPrivateTowerMoveTab('" + towerId + "');", AndroidDevice.EvaluatedJS().Last());
+
+            Page.Call("ShowMap");
+            Assert.True(EngineLoop.RunUntil(() => !map.IsMoveTowerMode()));
+            Assert.True(buttons == null && area == null && tower == null);
+            Assert.NotNull(map.transform.Find("CurrentUser"));
+            Assert.NotEmpty(Children(map.users));
+            Scene.Tap(((MapTower) map.objectPosMap[towerId]).GetGameObject());
+            Assert.Equal("WebViewBridge.openTower('" + towerId + "');", AndroidDevice.EvaluatedJS().Last());
         }
     }
 }
