@@ -79,7 +79,7 @@ namespace Stubs.TileServer
             VectorTile tile;
             if (tree.TryGet(new NetTopologySuite.IO.VectorTiles.Tiles.Tile(x, y, zoom).Id, out tile))
             {
-                tile.Write(output, Extent, MapboxTileWriter.DefaultMinLinealExtent, MapboxTileWriter.DefaultMinPolygonalExtent, "id");
+                tile.Write(output, MapboxTileWriter.DefaultMinLinealExtent, MapboxTileWriter.DefaultMinPolygonalExtent, Extent, "id");
             }
             return output.ToArray();
         }
