@@ -100,6 +100,9 @@ namespace Dalritro.Tests
             servers.Scene();
             Page.Call("ClientSettings.SetLocale", "ru");
             servers.Game.Data.fullBan = true;
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT-3");
+            TimeZoneInfo.ClearCachedData();
             try
             {
                 Page.Call("InitPushNotifications");
@@ -107,13 +110,15 @@ namespace Dalritro.Tests
 
                 Assert.True(Page.Asked("WebViewBridge.onFullBan();"));
                 Assert.True(GameContext.i.IsWebViewVisible());
-                var device = Assert.Single(servers.Game.Data.pushDevices);
-                Assert.Equal("ru", device.language);
-                Assert.Equal((int) DateTimeOffset.Now.Offset.TotalSeconds, device.offsetSeconds);
+                var device = Assert.Single(servers.Game.Calls(),
+                    c => c.Key == "PushNotificationClientService.updatePushDevice" && (string) c.Value[2] == "ru").Value;
+                Assert.Equal(new object[] { "FCM", device[1], "ru", 3 * 3600 }, device);
             }
             finally
             {
                 servers.Game.Data.fullBan = false;
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
             }
         }
 
@@ -176,7 +181,9 @@ namespace Dalritro.Tests
             Assert.Equal(PurchaseProcessingResult.Pending, UnityPurchasing.Store.Pay("gold_100"));
             Assert.True(EngineLoop.RunUntil(() => UnityPurchasing.Store.Pending.Count == 0));
             Assert.Equal(2, AndroidDevice.EvaluatedJS().Count(js => js == "WebViewBridge.onPurchaseFinished();"));
-            Assert.Contains("gold_100", servers.Game.Data.purchased);
+            Assert.Contains(servers.Game.Calls(), c => c.Key == "PurchaseService.generalPurchaseError");
+            var bought = (Gen.FProduct) servers.Game.Calls().Single(c => c.Key == "PurchaseService.purchaseProduct").Value[0];
+            Assert.Equal(("gold_100", 1.49, "USD"), (bought.productId, bought.localizedPrice, bought.currency));
 
             Page.Call("InitializePurchaserAndOpenShop");
             Assert.Equal("WebViewBridge.openShopScreen();", AndroidDevice.EvaluatedJS().Last());

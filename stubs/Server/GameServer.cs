@@ -21,6 +21,7 @@ namespace Stubs.Server
         public readonly string Url;
 
         private readonly HttpListener _listener = new HttpListener();
+        private readonly List<KeyValuePair<string, object[]>> _calls = new List<KeyValuePair<string, object[]>>();
         private int _transactions;
 
         private GameServer(int port)
@@ -42,6 +43,15 @@ namespace Stubs.Server
                 probe.Stop();
             }
             return new GameServer(port);
+        }
+
+        /// <summary>The calls answered so far, in order: "Service.method" and the arguments.</summary>
+        public List<KeyValuePair<string, object[]>> Calls()
+        {
+            lock (Data)
+            {
+                return new List<KeyValuePair<string, object[]>>(_calls);
+            }
         }
 
         public void Stop()
@@ -116,6 +126,7 @@ namespace Stubs.Server
             {
                 lock (Data)
                 {
+                    _calls.Add(new KeyValuePair<string, object[]>(name, args));
                     error = Call(name, args, out result);
                 }
             }
