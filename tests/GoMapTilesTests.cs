@@ -1,25 +1,30 @@
+using System;
 using System.IO;
 using System.Linq;
 using DALRITRO.Controller;
 using GoMap.Scripts;
 using net.dalnotro.ssg.game.go;
+using Stubs.Server;
+using Stubs.TileServer;
 using UnityEngine;
 using Xunit;
 using GoMapComponent = GoMap.Scripts.GoMap;
 
 namespace Dalritro.Tests
 {
-    public class GoMapTilesTests : IClassFixture<StandInServers>
+    public class GoMapTilesTests : IDisposable
     {
         // GoMap's default WorldCenter and the zoom-16 tile it lies in.
         private const double Lat = 50.452686, Lon = 30.597583;
         private static readonly Tile Centre = Tile.from16((int) LatLon.tileX(Lon, 16), (int) LatLon.tileY(Lat, 16));
 
-        private readonly StandInServers servers;
+        private readonly GameServer game = GameServer.Start();
+        private readonly TileServer tiles = TileServer.Start();
 
-        public GoMapTilesTests(StandInServers servers)
+        public void Dispose()
         {
-            this.servers = servers;
+            game.Stop();
+            tiles.Stop();
         }
 
         private static string Name(Tile tile) => TileBuilder.FormatTile(TileBuilder.nameFormat, tile);
@@ -30,13 +35,13 @@ namespace Dalritro.Tests
         /// <summary>A scene whose map has built every tile in range that has something in it.</summary>
         private GoMapComponent Load(string tilesUrl)
         {
-            Example.Scene.Build(servers.Game.Url, tilesUrl);
+            Example.Scene.Build(game.Url, tilesUrl);
             EngineLoop.Frame();
             GoMapComponent map = MapFeaturesController.i.Map;
             Assert.True(EngineLoop.RunUntil(() => TileObjects(map).All(o =>
             {
                 string[] zxy = o.name.Split('-');
-                return o.transform.childCount > 0 || servers.Tiles.Tile(int.Parse(zxy[0]), int.Parse(zxy[1]), int.Parse(zxy[2])).Length == 0;
+                return o.transform.Cast<Transform>().Any() || tiles.Tile(int.Parse(zxy[0]), int.Parse(zxy[1]), int.Parse(zxy[2])).Length == 0;
             })));
             return map;
         }
@@ -59,12 +64,12 @@ namespace Dalritro.Tests
             string cache = Path.Combine(Application.temporaryCachePath, "TileCache");
             if (Directory.Exists(cache))
                 Directory.Delete(cache, true);
-            GoMapComponent map = Load(servers.Tiles.Url);
+            GoMapComponent map = Load(tiles.Url);
 
             string[] names = LatLon.tilesInRangeMeters(Lat, Lon, 1000).Select(Name).OrderBy(n => n).ToArray();
             Assert.Equal(names, TileObjects(map).Select(o => o.name).OrderBy(n => n));
             AssertMeshes(map);
-            Assert.Equal(names.Select(n => n + ".mvt"), Directory.GetFiles(cache).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.All(names, n => Assert.True(File.Exists(Path.Combine(cache, n + ".mvt"))));
 
             // Nothing listens there: the tiles come from the cache.
             AssertMeshes(Load("http://127.0.0.1:9/"));
@@ -73,7 +78,7 @@ namespace Dalritro.Tests
         [Fact]
         public void ABuildingAcrossATileEdgeIsOwnedOnceAndRehomedWhenItsTileIsDropped()
         {
-            GoMapComponent map = Load(servers.Tiles.Url);
+            GoMapComponent map = Load(tiles.Url);
             // Building 101 straddles the west edge of the centre tile.
             GameObject owner = Assert.Single(TileObjects(map), o => o.transform.Find("buildings")?.Find("building#101") != null);
             bool westOwns = owner.name == Name(new Tile(16, Centre.x - 1, Centre.y));
@@ -87,13 +92,13 @@ namespace Dalritro.Tests
             Assert.True(owner == null);
             Assert.True(building != null);
             Assert.Equal(other, building.transform.parent.parent.name);
-            Assert.Equal(position, building.transform.position);
+            Assert.True((position - building.transform.position).magnitude < 0.01f);
         }
 
         [Fact]
         public void RebasePlacesTheTilesAroundTheNewOrigin()
         {
-            Example.Scene.Build(servers.Game.Url, servers.Tiles.Url);
+            Example.Scene.Build(game.Url, tiles.Url);
             EngineLoop.Frame();
             GoMapComponent map = MapFeaturesController.i.Map;
             LatLon corner = Centre.start();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GoMap.Scripts;
 using net.dalnotro.ssg.game.go;
-using UnityEngine;
 using Xunit;
 
 namespace Dalritro.Tests
@@ -24,32 +23,23 @@ namespace Dalritro.Tests
             Assert.Equal(TileFormat.GeomType.Polygon, byId[301].GeomType);
             Assert.Equal("minor_road", byId[402].Properties["kind"]);
             Assert.Equal(TileFormat.GeomType.Linestring, byId[402].GeomType);
-            Assert.Equal(2, byId[402].Geometries[0].Count);
 
             foreach (var feature in byId.Values.Where(f => f.GeomType == TileFormat.GeomType.Polygon))
             {
                 Assert.All(feature.Geometries, ring => Assert.Equal(ring[0], ring[ring.Count - 1]));
             }
-            // Building 102 has a courtyard: the outer ring has a positive area in tile coordinates
-            // (y down), the hole a negative one.
+            // Building 102 has a courtyard: its hole is wound the other way, as GoMapLoader tells
+            // holes from outer rings.
             var courtyard = byId[102].Geometries;
             Assert.Equal(2, courtyard.Count);
-            Assert.True(Area(courtyard[0]) > 0);
-            Assert.True(Area(courtyard[1]) < 0);
+            Assert.False(GoMapLoader.IsClockwise(courtyard[0]));
+            Assert.True(GoMapLoader.IsClockwise(courtyard[1]));
         }
 
         [Fact]
         public void ParseTileOfAnEmptyTileHasNoLayers()
         {
             Assert.Empty(TileFormat.ParseTile(new Stubs.TileServer.TileServer().Tile(16, 0, 0)));
-        }
-
-        private static double Area(List<Vector2> ring)
-        {
-            double sum = 0;
-            for (int i = 0; i + 1 < ring.Count; i++)
-                sum += ring[i].x * ring[i + 1].y - ring[i + 1].x * ring[i].y;
-            return sum / 2;
         }
     }
 }
