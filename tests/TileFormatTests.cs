@@ -39,7 +39,8 @@ namespace Dalritro.Tests
         [Fact]
         public void ParseTileOfAnEmptyTileHasNoLayers()
         {
-            Assert.Empty(TileFormat.ParseTile(new Stubs.TileServer.TileServer().Tile(16, 0, 0)));
+            // Not null: the loader waits for a non-null result.
+            Assert.Empty(TileFormat.ParseTile(new byte[0]));
         }
     }
 }
