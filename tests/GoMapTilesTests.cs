@@ -1,30 +1,25 @@
-using System;
 using System.IO;
 using System.Linq;
 using DALRITRO.Controller;
 using GoMap.Scripts;
 using net.dalnotro.ssg.game.go;
-using Stubs.Server;
-using Stubs.TileServer;
 using UnityEngine;
 using Xunit;
 using GoMapComponent = GoMap.Scripts.GoMap;
 
 namespace Dalritro.Tests
 {
-    public class GoMapTilesTests : IDisposable
+    public class GoMapTilesTests : IClassFixture<StandInServers>
     {
         // GoMap's default WorldCenter and the zoom-16 tile it lies in.
         private const double Lat = 50.452686, Lon = 30.597583;
         private static readonly Tile Centre = Tile.from16((int) LatLon.tileX(Lon, 16), (int) LatLon.tileY(Lat, 16));
 
-        private readonly GameServer game = GameServer.Start();
-        private readonly TileServer tiles = TileServer.Start();
+        private readonly StandInServers servers;
 
-        public void Dispose()
+        public GoMapTilesTests(StandInServers servers)
         {
-            game.Stop();
-            tiles.Stop();
+            this.servers = servers;
         }
 
         private static string Name(Tile tile) => TileBuilder.FormatTile(TileBuilder.nameFormat, tile);
@@ -35,13 +30,13 @@ namespace Dalritro.Tests
         /// <summary>A scene whose map has built every tile in range that has something in it.</summary>
         private GoMapComponent Load(string tilesUrl)
         {
-            Example.Scene.Build(game.Url, tilesUrl);
+            Example.Scene.Build(servers.Game.Url, tilesUrl);
             EngineLoop.Frame();
             GoMapComponent map = MapFeaturesController.i.Map;
             Assert.True(EngineLoop.RunUntil(() => TileObjects(map).All(o =>
             {
                 string[] zxy = o.name.Split('-');
-                return o.transform.Cast<Transform>().Any() || tiles.Tile(int.Parse(zxy[0]), int.Parse(zxy[1]), int.Parse(zxy[2])).Length == 0;
+                return o.transform.Cast<Transform>().Any() || servers.Tiles.Tile(int.Parse(zxy[0]), int.Parse(zxy[1]), int.Parse(zxy[2])).Length == 0;
             })));
             return map;
         }
@@ -64,7 +59,7 @@ namespace Dalritro.Tests
             string cache = Path.Combine(Application.temporaryCachePath, "TileCache");
             if (Directory.Exists(cache))
                 Directory.Delete(cache, true);
-            GoMapComponent map = Load(tiles.Url);
+            GoMapComponent map = Load(servers.Tiles.Url);
 
             string[] names = LatLon.tilesInRangeMeters(Lat, Lon, 1000).Select(Name).OrderBy(n => n).ToArray();
             Assert.Equal(names, TileObjects(map).Select(o => o.name).OrderBy(n => n));
@@ -78,7 +73,7 @@ namespace Dalritro.Tests
         [Fact]
         public void ABuildingAcrossATileEdgeIsOwnedOnceAndRehomedWhenItsTileIsDropped()
         {
-            GoMapComponent map = Load(tiles.Url);
+            GoMapComponent map = Load(servers.Tiles.Url);
             // Building 101 straddles the west edge of the centre tile.
             GameObject owner = Assert.Single(TileObjects(map), o => o.transform.Find("buildings")?.Find("building#101") != null);
             bool westOwns = owner.name == Name(new Tile(16, Centre.x - 1, Centre.y));
@@ -98,7 +93,7 @@ namespace Dalritro.Tests
         [Fact]
         public void RebasePlacesTheTilesAroundTheNewOrigin()
         {
-            Example.Scene.Build(game.Url, tiles.Url);
+            Example.Scene.Build(servers.Game.Url, servers.Tiles.Url);
             EngineLoop.Frame();
             GoMapComponent map = MapFeaturesController.i.Map;
             LatLon corner = Centre.start();
