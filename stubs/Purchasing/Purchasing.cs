@@ -1,7 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the billing store: Initialize answers with the
 // configured products priced from UnityPurchasing.Prices (0.99 USD when a product has none). It
-// answers unpaid: InitiatePurchase always ends in OnPurchaseFailed (PaymentDeclined). Only a host's
-// or test's own call of UnityPurchasing.Store.Pay(productId) lets a purchase through to
+// answers unpaid: InitiatePurchase always ends in OnPurchaseFailed (PaymentDeclined). Only a
+// test's own call of UnityPurchasing.Store.Pay(productId) lets a purchase through to
 // ProcessPurchase; a Pending result keeps it in Store.Pending until ConfirmPendingPurchase.
 using System;
 using System.Collections.Generic;
