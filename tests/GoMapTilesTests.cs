@@ -64,7 +64,8 @@ namespace Dalritro.Tests
             string[] names = LatLon.tilesInRangeMeters(Lat, Lon, 1000).Select(Name).OrderBy(n => n).ToArray();
             Assert.Equal(names, TileObjects(map).Select(o => o.name).OrderBy(n => n));
             AssertMeshes(map);
-            Assert.All(names, n => Assert.True(File.Exists(Path.Combine(cache, n + ".mvt"))));
+            // Empty tiles count as built before their download ends, so their files may come later.
+            Assert.True(EngineLoop.RunUntil(() => names.All(n => File.Exists(Path.Combine(cache, n + ".mvt")))));
 
             // Nothing listens there: the tiles come from the cache.
             AssertMeshes(Load("http://127.0.0.1:9/"));
