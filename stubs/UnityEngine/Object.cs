@@ -63,23 +63,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Clone(original, null, false, null, Quaternion.identity);
-        }
-
-        /// <summary>The clone keeps its local position under parent unless instantiateInWorldSpace.</summary>
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace = false) where T : Object
-        {
-            return Clone(original, parent, instantiateInWorldSpace, null, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Clone(original, parent, false, position, rotation);
+            return Clone(original);
         }
 
         public static void Destroy(Object obj)
@@ -105,11 +89,6 @@ namespace UnityEngine
             {
                 obj.destroyed = true;
             }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
         }
 
         private static void DestroyComponent(Component c)
@@ -144,7 +123,7 @@ namespace UnityEngine
             EngineLoop.objects.Remove(go);
         }
 
-        private static T Clone<T>(T original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation) where T : Object
+        private static T Clone<T>(T original) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component)?.go;
             if (source == null)
@@ -175,15 +154,6 @@ namespace UnityEngine
                 rt.localPosition = st.position;
                 rt.localRotation = st.rotation;
                 rt.localScale = st.lossyScale;
-            }
-            if (position.HasValue)
-            {
-                rt.localPosition = position.Value;
-                rt.localRotation = rotation;
-            }
-            if (parent != null)
-            {
-                rt.SetParent(parent, worldStays || position.HasValue);
             }
             EngineLoop.AwakeTree(root);
             return (T)map[original];

@@ -74,11 +74,6 @@ namespace UnityEngine
             Write(LogType.Log, message, null);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(LogType.Log, string.Format(format, args), null);
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, message, null);
@@ -206,16 +201,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             store[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return store.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            store.Remove(key);
         }
 
         public static void Save()
