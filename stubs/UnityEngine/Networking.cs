@@ -96,10 +96,9 @@ namespace UnityEngine
     /// <summary>Like Unity, public fields only: no properties, readonly or [NonSerialized] fields.</summary>
     public static class JsonUtility
     {
-        private static readonly JsonSerializerOptions options = Options(false);
-        private static readonly JsonSerializerOptions pretty = Options(true);
+        private static readonly JsonSerializerOptions options = Options();
 
-        private static JsonSerializerOptions Options(bool indented)
+        private static JsonSerializerOptions Options()
         {
             var resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(info =>
@@ -116,17 +115,12 @@ namespace UnityEngine
                     }
                 }
             });
-            return new JsonSerializerOptions { IncludeFields = true, WriteIndented = indented, TypeInfoResolver = resolver };
+            return new JsonSerializerOptions { IncludeFields = true, TypeInfoResolver = resolver };
         }
 
         public static string ToJson(object obj)
         {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
         }
 
         public static T FromJson<T>(string json)
@@ -152,14 +146,8 @@ namespace UnityEngine.Networking
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
     public class UnityWebRequest : IDisposable
     {
-        private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private byte[] body;
         private string contentType;
         private HttpExchange exchange;
@@ -172,50 +160,25 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public string method { get; set; }
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             return new UnityWebRequest(uri, "POST") { body = formData.data, contentType = formData.headers["Content-Type"] };
         }
 
-        public void SetRequestHeader(string name, string value)
-        {
-            headers[name] = value;
-        }
-
         public AsyncOperation Send()
         {
-            return SendWebRequest();
-        }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
             var request = new HttpRequestMessage(new HttpMethod(method), url);
-            if (body != null)
-            {
-                request.Content = new ByteArrayContent(body);
-                request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
-            }
-            foreach (KeyValuePair<string, string> header in headers)
-            {
-                if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value))
-                {
-                    request.Content?.Headers.Remove(header.Key);
-                    request.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                }
-            }
+            request.Content = new ByteArrayContent(body);
+            request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
             exchange = new HttpExchange(request);
-            if (downloadHandler != null)
-            {
-                downloadHandler.exchange = exchange;
-            }
-            return new UnityWebRequestAsyncOperation { task = exchange.task, webRequest = this };
+            downloadHandler.exchange = exchange;
+            return new AsyncOperation { task = exchange.task };
         }
 
         public bool isDone => exchange != null && exchange.task.IsCompleted;
         public bool isNetworkError => isDone && exchange.networkError != null;
-        public bool isHttpError => isDone && exchange.code >= 400;
         public long responseCode => isDone ? exchange.code : 0;
 
         public string error
