@@ -181,7 +181,7 @@ namespace Dalritro.Tests
             Assert.Equal(PurchaseProcessingResult.Pending, UnityPurchasing.Store.Pay("gold_100"));
             Assert.True(EngineLoop.RunUntil(() => UnityPurchasing.Store.Pending.Count == 0));
             Assert.Equal(2, AndroidDevice.EvaluatedJS().Count(js => js == "WebViewBridge.onPurchaseFinished();"));
-            Assert.Contains(servers.Game.Calls(), c => c.Key == "PurchaseService.generalPurchaseError");
+            Assert.True(EngineLoop.RunUntil(() => servers.Game.Calls().Any(c => c.Key == "PurchaseService.generalPurchaseError")));
             var bought = (Gen.FProduct) servers.Game.Calls().Single(c => c.Key == "PurchaseService.purchaseProduct").Value[0];
             Assert.Equal(("gold_100", 1.49, "USD"), (bought.productId, bought.localizedPrice, bought.currency));
 
