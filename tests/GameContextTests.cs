@@ -69,7 +69,7 @@ namespace Dalritro.Tests
         }
 
         [Fact]
-        public void PushTapOpensTheTowerOrChatAndClearsTheNotifications()
+        public void PushTapOpensTheTowerOrChatInTheWebViewAndClearsTheNotifications()
         {
             servers.Scene();
             Page.Call("InitPushNotifications");
@@ -81,10 +81,12 @@ namespace Dalritro.Tests
             };
             foreach (var route in routes)
             {
+                Page.Call("ShowMap");
                 var tap = Manager.Instance.Post(new Dictionary<string, string>
                     { { "event_type", route.Key }, { "object_id", "id-" + route.Key } });
                 Manager.Instance.Click(tap);
                 Assert.Equal("WebViewBridge." + route.Value + "('id-" + route.Key + "');", AndroidDevice.EvaluatedJS().Last());
+                Assert.True(GameContext.i.IsWebViewVisible());
                 Assert.Empty(Manager.Instance.Shown);
                 Assert.Equal(0, Manager.Instance.Badge);
             }

@@ -34,6 +34,18 @@ namespace Dalritro.Tests
         }
 
         [Fact]
+        public void PageCallsReachTheNativeControllersInterfaceAndClassMembers()
+        {
+            Page.Call("NativeController.ShowImagePicker", "true", "false", "1024", "256");
+            var picker = AndroidDevice.Calls.Last();
+            Assert.Equal("pickImage", picker.Method);
+            Assert.Equal(new object[] { true, false, 1024, 256 }, picker.Args);
+
+            Page.Call("NativeController.loginWithFacebook", "https://login.example");
+            Assert.Equal("loginWithFacebook", AndroidDevice.Calls.Last().Method);
+        }
+
+        [Fact]
         public void UnknownOrUnreachableNamesAreLoggedAsErrors()
         {
             var errors = new List<string>();

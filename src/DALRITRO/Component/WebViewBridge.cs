@@ -55,6 +55,7 @@ namespace DALRITRO.Component
         public void OpenChat(string chatId)
         {
             CallPage("openChat", chatId);
+            GameContext.i.ShowWebView();
         }
 
         public void EnterSmsCode(string provider, string phoneNumber)
@@ -168,7 +169,8 @@ namespace DALRITRO.Component
         /// <summary>
         /// A call from the page, as JSON: {"method":"ShowMap","args":[]} reaches the public member
         /// ShowMap of GameContext, {"method":"ClientSettings.SetToken","args":["tok"]} the public
-        /// member SetToken of the object in GameContext's public field ClientSettings. The args are
+        /// member SetToken of the object in GameContext's public field ClientSettings, or of the field's
+        /// declared type (NativeController's INativeController members). The args are
         /// JSON strings (or null), converted to the parameter types: a method is chosen by name and
         /// argument count, a field is assigned its one argument. Anything else is logged as an error.
         /// </summary>
@@ -183,16 +185,20 @@ namespace DALRITRO.Component
                 var flags = BindingFlags.Public | BindingFlags.Instance;
 
                 object target = GameContext.i;
+                var declared = typeof(GameContext);
                 var dot = name.LastIndexOf('.');
                 if (dot >= 0)
                 {
-                    target = typeof(GameContext).GetField(name.Substring(0, dot), flags)?.GetValue(target);
+                    var holder = typeof(GameContext).GetField(name.Substring(0, dot), flags);
+                    target = holder?.GetValue(target);
+                    declared = holder?.FieldType;
                 }
 
                 var memberName = name.Substring(dot + 1);
                 if (target != null)
                 {
-                    var method = target.GetType().GetMethods(flags)
+                    // The field's declared type as well, for members its class implements explicitly.
+                    var method = target.GetType().GetMethods(flags).Concat(declared.GetMethods(flags))
                         .FirstOrDefault(m => m.Name == memberName && m.GetParameters().Length == args.Length);
                     if (method != null)
                     {
