@@ -11,6 +11,7 @@
 //   tap <x> <z>                    a tap at the map point x metres east, z north of the map's origin: on the
 //                                  tower, player or group within 5 m, else on the move area (move mode)
 //   drag <x> <z>                   the moved tower's platform dragged to that point
+//   touch [<x> <y> ...]            fingers held at these screen pixels from now on; touch alone lifts them
 //   save | cancel                  a tap on the move mode's Save or Cancel button
 //   run <seconds>                  frames for that much game time, then frames with the game time standing
 //                                  still until the HTTP answers have come and the tiles are built
@@ -138,6 +139,10 @@ namespace Example
                     Input.mousePosition = Scene.ScreenPoint(new Vector3(Number(words, 1), 0, Number(words, 2)));
                     Scene.Drag(platform.gameObject);
                     break;
+                case "touch":
+                    Input.SetTouches(Enumerable.Range(0, words.Length / 2)
+                        .Select(k => new Touch {position = new Vector2(Number(words, 2 * k + 1), Number(words, 2 * k + 2))}).ToArray());
+                    break;
                 case "save":
                 case "cancel":
                     Transform buttons = context.GetMapScreen().transform.Find("TowerMoveButtonsCanvas(Clone)")
@@ -152,7 +157,7 @@ namespace Example
                     break;
                 default:
                     throw new ArgumentException("unknown command '" + words[0] +
-                                                "' (the commands: js, native, gps, push, tap, drag, save, cancel, run, state, #)");
+                                                "' (the commands: js, native, gps, push, tap, drag, touch, save, cancel, run, state, #)");
             }
         }
 

@@ -16,10 +16,12 @@ namespace Dalritro.Tests
     public class MapFeaturesTests : IClassFixture<StandInServers>
     {
         private const double Lat = 50.452686, Lon = 30.597583;
+        private readonly StandInServers servers;
         private readonly MapFeaturesController map;
 
         public MapFeaturesTests(StandInServers servers)
         {
+            this.servers = servers;
             servers.Scene();
             map = MapFeaturesController.i;
         }
@@ -47,6 +49,71 @@ namespace Dalritro.Tests
 
         private static void Near(Vector3 expected, Vector3 actual) =>
             Assert.True((expected - actual).magnitude < 1f, expected + " != " + actual);
+
+        /// <summary>Logged in, the device's location service on with this fix, and the map shown.</summary>
+        private static void ShowMapAt(double latitude, double longitude)
+        {
+            Page.Call("UserLoggedIn", "true");
+            Page.Call("ClientSettings.SetToken", "tok");
+            Input.location.isEnabledByUser = true;
+            Input.location.lastData = new LocationInfo {latitude = (float) latitude, longitude = (float) longitude};
+            Page.Call("ShowMap");
+        }
+
+        [Fact]
+        public void AGpsFixMovesTheAvatarAndOnePast500MetresRebasesTheMapOnIt()
+        {
+            ShowMapAt(North(100), Lon);
+            EngineLoop.RunFor(2);
+            Near(new Vector3(0, 0, 100), map.GoAvatar.transform.position);
+            Assert.Equal(Lat, map.Map.WorldCenter.latitude);
+
+            Input.location.lastData = new LocationInfo {latitude = (float) North(700), longitude = (float) Lon};
+            EngineLoop.RunFor(2);
+            Assert.InRange(map.Map.WorldCenter.latitude, North(699), North(701));
+            Near(Vector3.zero, map.GoAvatar.transform.position);
+        }
+
+        [Fact]
+        public void ADevModeHoldMovesTheAvatarAlongTheCamerasFacingAndSendsItsPosition()
+        {
+            Page.Call("DevMode", "true");
+            Page.Call("ClientSettings.SetDevTouchMoveMap", "true");
+            ShowMapAt(Lat, Lon);
+            Camera.main.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
+            Input.SetTouches(new Touch {position = new Vector2(500, 900)}, new Touch {position = new Vector2(580, 900)});
+            EngineLoop.RunFor(4.5f);
+            Input.SetTouches();
+
+            Near(new Vector3(10, 0, 0), map.GoAvatar.transform.position);
+            var latLon = map.GoAvatar.CurrentLatLon;
+            Assert.InRange(latLon.longitude, East(9), East(11));
+            // The speed stays after the fingers are lifted, so the avatar goes on while the answer comes.
+            Assert.True(EngineLoop.RunUntil(() => servers.Game.Calls().Any(c =>
+                c.Key == "DevModeService.changePosition" && c.Value.SequenceEqual(new object[] {latLon.latitude, latLon.longitude}))));
+        }
+
+        [Fact]
+        public void ABannedPlayersMapCallsTellThePageAndDrawNothing()
+        {
+            servers.Game.Data.fullBan = true;
+            try
+            {
+                ShowMapAt(Lat, Lon);
+                Assert.True(Page.Asked("WebViewBridge.onFullBan();"));
+                Assert.True(GameContext.i.IsWebViewVisible());
+
+                Page.Call("ShowMoveTowerMap", "7e000000-0000-0000-0000-000000000002", "50.4509", "30.595", "300", "50");
+                Assert.True(EngineLoop.RunUntil(() => AndroidDevice.EvaluatedJS().Count(js => js == "WebViewBridge.onFullBan();") == 2));
+                Assert.False(map.IsMoveTowerMode());
+                Assert.Empty(Children(map.towers));
+                Assert.Empty(Children(map.users));
+            }
+            finally
+            {
+                servers.Game.Data.fullBan = false;
+            }
+        }
 
         [Fact]
         public void SnapshotsAddRemoveAndMoveTowersAndPlayers()

@@ -149,10 +149,12 @@ namespace Stubs.Server
             switch (name)
             {
                 case "TileService.findFeaturesForUser":
-                    result = Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, VisibilityRangeMeters));
+                    result = Data.fullBan ? Update(new FBanUpdate { fullBan = true })
+                        : Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, VisibilityRangeMeters));
                     return null;
                 case "TileService.findTowersForUser":
-                    result = Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, -1));
+                    result = Data.fullBan ? Update(new FBanUpdate { fullBan = true })
+                        : Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, -1));
                     return null;
                 case "TileService.findFeaturesOnDistance":
                     result = Features((double) args[0], (double) args[1], (int) args[2], (int) args[3]);
