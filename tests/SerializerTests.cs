@@ -95,7 +95,8 @@ namespace Dalritro.Tests
         [Fact]
         public void NullsPrimitivesAndEnumsRoundTripAsDynamicObjects()
         {
-            var values = new object[] { null, "text", "", 5, 6L, 1.5f, 2.25, true, FBanReason.ADMIN_BAN, FUserGender.FEMALE, Id(9) };
+            var values = new object[] { null, "text", "", 5, 6L, 1.5f, 2.25, true, (sbyte) -7, (short) -300, FBanReason.ADMIN_BAN, FUserGender.FEMALE, Id(9),
+                new List<object> { Filled(typeof(FSimpleUser)), null, (short) 2 }, new HashSet<object> { "a", 3L }, new Dictionary<object, object> { { "k", Id(4) }, { 5, null } } };
             var output = new FOutputStream(SerializerContext.PORTAL);
             foreach (object value in values) output.WriteDynamicObject(value);
             var input = new FInputStream(output.ToArray(), SerializerContext.PORTAL);
@@ -105,6 +106,7 @@ namespace Dalritro.Tests
                 Assert.Equal(value?.GetType(), got?.GetType());
                 Assert.Equal(value == null ? "null" : Json(value), got == null ? "null" : Json(got));
             }
+            Assert.Equal(new List<object> { (sbyte) -1, (sbyte) 2 }, Assert.IsType<List<object>>(RoundTrip(new sbyte[] { -1, 2 }, true)));
 
             var empty = (FUpdate) RoundTrip(new FUpdate(), true);
             Assert.Null(empty.items);

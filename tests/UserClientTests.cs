@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using DALRITRO.Client;
+using DALRITRO.Serializer;
 using Gen;
 using Service;
 using Stubs.Server;
@@ -89,6 +91,21 @@ namespace Dalritro.Tests
                 Assert.Equal("HTTP/1.1 404 Not Found", fails[2]);
             }
             Assert.False(succeeded);
+        }
+
+        [Fact]
+        public void ListResultsReachOnSuccessAsTheListTheCallNames()
+        {
+            var answer = new FOutputStream(SerializerContext.PORTAL);
+            answer.WriteBoolean(true);
+            answer.WriteDynamicObject(new List<FSimpleUser> { new FSimpleUser { username = "ann" }, null });
+            using (var endpoint = new LoopbackEndpoint())
+            {
+                endpoint.Answers["/users"] = (200, Encoding.ASCII.GetString(answer.ToArray()));
+                settings.setPortal(endpoint.Url + "/users");
+                List<FSimpleUser> users = Answer(client.socialService.GetUsers(new FUUIDList()));
+                Assert.Equal(new[] { "ann", null }, users.Select(u => u?.username));
+            }
         }
 
         [Fact]

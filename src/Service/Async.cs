@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using DALRITRO.Client;
 
 namespace Service
@@ -53,12 +56,30 @@ namespace Service
 
 		private void Succeed(object result)
 		{
-			_result = result == null ? default(T) : (T) result;
+			_result = result == null ? default(T) : (T) Cast(result);
 			_done = true;
 			if (_onSuccess != null)
 			{
 				_onSuccess(_result);
 			}
+		}
+
+		/// <summary>
+		/// A list, set or dictionary is read with object elements: they are copied into the T the call names.
+		/// </summary>
+		private static object Cast(object result)
+		{
+			if (result is T || !(result is IEnumerable))
+			{
+				return result;
+			}
+			object cast = Activator.CreateInstance(typeof(T));
+			MethodInfo add = typeof(T).GetMethod("Add");
+			foreach (object item in (IEnumerable) result)
+			{
+				add.Invoke(cast, item is KeyValuePair<object, object> pair ? new[] { pair.Key, pair.Value } : new[] { item });
+			}
+			return cast;
 		}
 
 		private void Fail(string error)

@@ -129,6 +129,8 @@ namespace DALRITRO.Serializer
 		private object ReadValue(Type type)
 		{
 			if (type == typeof(bool)) { return ReadBoolean(); }
+			if (type == typeof(sbyte)) { return (sbyte) Take(1)[0]; }
+			if (type == typeof(short)) { return BinaryPrimitives.ReadInt16BigEndian(Take(2)); }
 			if (type == typeof(int)) { return ReadInt32(); }
 			if (type == typeof(long)) { return ReadInt64(); }
 			if (type == typeof(float)) { return ReadFloat(); }
@@ -136,6 +138,17 @@ namespace DALRITRO.Serializer
 			if (type == typeof(string)) { return ReadUtfString(); }
 			if (type.IsEnum) { return ReadEnum(type); }
 			if (typeof(FObject).IsAssignableFrom(type)) { return ReadStaticObject(type); }
+			if (type == typeof(List<>)) { return ReadStaticList<object>(false); }
+			if (type == typeof(HashSet<>)) { return new HashSet<object>(ReadStaticList<object>(false)); }
+			if (type == typeof(Dictionary<,>))
+			{
+				var map = new Dictionary<object, object>();
+				for (int count = ReadInt32(); count > 0; count--)
+				{
+					map.Add(ReadDynamicObject(), ReadDynamicObject());
+				}
+				return map;
+			}
 			throw new ArgumentException("Cannot read " + type);
 		}
 	}

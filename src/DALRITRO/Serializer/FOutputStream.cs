@@ -1,7 +1,9 @@
 using System;
 using System.Buffers.Binary;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace DALRITRO.Serializer
@@ -90,10 +92,24 @@ namespace DALRITRO.Serializer
 				return;
 			}
 			Type type = value.GetType();
-			_bytes.WriteByte((byte) _context.GetId(type));
+			Type wireType = type.IsArray ? typeof(List<>) : type.IsGenericType ? type.GetGenericTypeDefinition() : type;
+			_bytes.WriteByte((byte) _context.GetId(wireType));
 			if (value is FObject)
 			{
 				((FObject) value).WriteExternal(this);
+			}
+			else if (value is IDictionary)
+			{
+				WriteInt32(((IDictionary) value).Count);
+				foreach (DictionaryEntry entry in (IDictionary) value)
+				{
+					WriteDynamicObject(entry.Key);
+					WriteDynamicObject(entry.Value);
+				}
+			}
+			else if (wireType != type)
+			{
+				WriteStaticCollection(((IEnumerable) value).Cast<object>().ToList(), false);
 			}
 			else
 			{
@@ -137,6 +153,8 @@ namespace DALRITRO.Serializer
 		private void WriteValue(object value, Type type)
 		{
 			if (type == typeof(bool)) { WriteBoolean((bool) value); }
+			else if (type == typeof(sbyte)) { _bytes.WriteByte((byte) (sbyte) value); }
+			else if (type == typeof(short)) { BinaryPrimitives.WriteInt16BigEndian(_buffer, (short) value); _bytes.Write(_buffer, 0, 2); }
 			else if (type == typeof(int)) { WriteInt32((int) value); }
 			else if (type == typeof(long)) { WriteInt64((long) value); }
 			else if (type == typeof(float)) { WriteFloat((float) value); }
