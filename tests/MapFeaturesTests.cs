@@ -50,20 +50,20 @@ namespace Dalritro.Tests
         private static void Near(Vector3 expected, Vector3 actual) =>
             Assert.True((expected - actual).magnitude < 1f, expected + " != " + actual);
 
-        /// <summary>Logged in, the device's location service on with this fix, and the map shown.</summary>
-        private static void ShowMapAt(double latitude, double longitude)
+        /// <summary>Logged in, with the device's location service enabled and this fix.</summary>
+        private static void LoggedInAt(double latitude, double longitude)
         {
             Page.Call("UserLoggedIn", "true");
             Page.Call("ClientSettings.SetToken", "tok");
             Input.location.isEnabledByUser = true;
             Input.location.lastData = new LocationInfo {latitude = (float) latitude, longitude = (float) longitude};
-            Page.Call("ShowMap");
         }
 
         [Fact]
         public void AGpsFixMovesTheAvatarAndOnePast500MetresRebasesTheMapOnIt()
         {
-            ShowMapAt(North(100), Lon);
+            LoggedInAt(North(100), Lon);
+            Page.Call("ShowMap");
             EngineLoop.RunFor(2);
             Near(new Vector3(0, 0, 100), map.GoAvatar.transform.position);
             Assert.Equal(Lat, map.Map.WorldCenter.latitude);
@@ -79,7 +79,8 @@ namespace Dalritro.Tests
         {
             Page.Call("DevMode", "true");
             Page.Call("ClientSettings.SetDevTouchMoveMap", "true");
-            ShowMapAt(Lat, Lon);
+            LoggedInAt(Lat, Lon);
+            Page.Call("ShowMap");
             Camera.main.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
             Input.SetTouches(new Touch {position = new Vector2(500, 900)}, new Touch {position = new Vector2(580, 900)});
             EngineLoop.RunFor(4.5f);
@@ -99,7 +100,8 @@ namespace Dalritro.Tests
             servers.Game.Data.fullBan = true;
             try
             {
-                ShowMapAt(Lat, Lon);
+                LoggedInAt(Lat, Lon);
+                Page.Call("ShowMap");
                 Assert.True(Page.Asked("WebViewBridge.onFullBan();"));
                 Assert.True(GameContext.i.IsWebViewVisible());
 
@@ -175,10 +177,7 @@ namespace Dalritro.Tests
         public void MoveModePlacesTheTowerWithinTheRadiusThenSavesCancelsAndLeaves()
         {
             const string towerId = "7e000000-0000-0000-0000-000000000002";
-            Page.Call("UserLoggedIn", "true");
-            Page.Call("ClientSettings.SetToken", "tok");
-            Input.location.isEnabledByUser = true;
-            Input.location.lastData = new LocationInfo {latitude = (float) Lat, longitude = (float) Lon};
+            LoggedInAt(Lat, Lon);
             Page.Call("ShowMoveTowerMap", towerId, "50.4509", "30.595", "300", "50");
             Assert.True(EngineLoop.RunUntil(map.IsMoveTowerMode));
 

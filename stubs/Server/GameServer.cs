@@ -128,6 +128,11 @@ namespace Stubs.Server
                 {
                     _calls.Add(new KeyValuePair<string, object[]>(name, args));
                     error = Call(name, args, out result);
+                    // A banned player's update answers (the map's, the push device's) hold only the ban.
+                    if (Data.fullBan && result is FUpdate)
+                    {
+                        result = Update(new FBanUpdate { fullBan = true });
+                    }
                 }
             }
             output.WriteBoolean(error == null);
@@ -149,12 +154,10 @@ namespace Stubs.Server
             switch (name)
             {
                 case "TileService.findFeaturesForUser":
-                    result = Data.fullBan ? Update(new FBanUpdate { fullBan = true })
-                        : Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, VisibilityRangeMeters));
+                    result = Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, VisibilityRangeMeters));
                     return null;
                 case "TileService.findTowersForUser":
-                    result = Data.fullBan ? Update(new FBanUpdate { fullBan = true })
-                        : Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, -1));
+                    result = Update(Features((double) args[0], (double) args[1], VisibilityRangeMeters, -1));
                     return null;
                 case "TileService.findFeaturesOnDistance":
                     result = Features((double) args[0], (double) args[1], (int) args[2], (int) args[3]);
@@ -171,7 +174,7 @@ namespace Stubs.Server
                     }
                     return null;
                 case "PushNotificationClientService.updatePushDevice":
-                    result = Data.fullBan ? Update(new FBanUpdate { fullBan = true }) : new FUpdate { items = new List<FBaseItemUpdate>() };
+                    result = new FUpdate { items = new List<FBaseItemUpdate>() };
                     return null;
                 case "PurchaseService.getAllPurchases":
                     result = new FPurchaseItems { purchaseItems = Data.purchaseItems };
