@@ -64,8 +64,8 @@ namespace Dalritro.Tests
         }
 
         [Theory]
-        [InlineData(85.06, 180, true)]
-        [InlineData(-85.06, -180, true)]
+        [InlineData(85.0511, 180, true)]
+        [InlineData(-85.0511, -180, true)]
         [InlineData(85.07, 0, false)]
         [InlineData(0, 180.5, false)]
         public void SupportedArea(double latitude, double longitude, bool supported)

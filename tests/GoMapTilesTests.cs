@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using DALRITRO.Controller;
 using GoMap.Scripts;
@@ -67,7 +69,13 @@ namespace Dalritro.Tests
             // Empty tiles count as built before their download ends, so their files may come later.
             Assert.True(EngineLoop.RunUntil(() => names.All(n => File.Exists(Path.Combine(cache, n + ".mvt")))));
 
-            // Nothing listens there: the tiles come from the cache.
+            // Nothing listens there: the tiles come from the cache, gzipped as a server may send them.
+            foreach (string file in Directory.GetFiles(cache))
+            {
+                byte[] tile = File.ReadAllBytes(file);
+                using (var gzip = new GZipStream(File.Create(file), CompressionMode.Compress))
+                    gzip.Write(tile, 0, tile.Length);
+            }
             AssertMeshes(Load("http://127.0.0.1:9/"));
         }
 
@@ -108,6 +116,21 @@ namespace Dalritro.Tests
             Assert.True((centre.localPosition - new Vector3(0, 0, -size)).magnitude < 0.01f);
             Transform east = map.transform.Find(Name(new Tile(16, Centre.x + 1, Centre.y + 1)));
             Assert.True((east.localPosition - new Vector3(size, 0, -2 * size)).magnitude < 0.01f);
+        }
+
+        [Fact]
+        public void AnOpenLineIsWidenedAlongEverySegment()
+        {
+            var vertices = new List<Vector3>();
+            var triangles = new List<int>();
+            LinestringTriangulator.Triangulate(vertices, triangles,
+                new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0, 0, 10), new Vector3(0, 0, 20) }, true, 1);
+
+            float area = 0;
+            for (int i = 0; i < triangles.Count; i += 3)
+                area += Vector3.Cross(vertices[triangles[i + 1]] - vertices[triangles[i]], vertices[triangles[i + 2]] - vertices[triangles[i]]).magnitude / 2;
+            // 20 long and 2 wide, with square ends.
+            Assert.Equal(40, area, 3);
         }
 
         [Fact]

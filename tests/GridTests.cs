@@ -185,6 +185,7 @@ namespace Dalritro.Tests
             var check = new Check();
             Assert.Same(inRange, disperser.findPos(inRange, target, 1000, 100, check));
             Assert.Equal(new MilliCellXY(5000, 6000), disperser.findPos(far, target, 1000, 100, check));
+            Assert.Equal(new MilliCellXY(5000, 6000), disperser.findPos(new MilliCellXY(5000, 55000), target, 1000, 100, check));
             disperser.add(5000, 6000, 1, 100);
             Assert.Equal(1, disperser.count(5000, 6000, 100));
             Assert.Equal(0, disperser.count(5000, 6250, 100));

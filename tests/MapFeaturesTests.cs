@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using DALRITRO.Controller;
 using DALRITRO.Main;
 using Gen;
@@ -178,7 +179,13 @@ namespace Dalritro.Tests
         {
             const string towerId = "7e000000-0000-0000-0000-000000000002";
             LoggedInAt(Lat, Lon);
+            int calls = servers.Game.Calls().Count;
             Page.Call("ShowMoveTowerMap", towerId, "50.4509", "30.595", "300", "50");
+            // A rebase's refresh that is answered after the move request leaves move mode as it is.
+            SpinWait.SpinUntil(() => servers.Game.Calls().Count > calls);
+            map.Rebase();
+            SpinWait.SpinUntil(() => servers.Game.Calls().Count > calls + 1);
+            Thread.Sleep(100);
             Assert.True(EngineLoop.RunUntil(map.IsMoveTowerMode));
 
             GameObject tower = ((MapTower) map.objectPosMap[towerId]).GetGameObject();

@@ -38,6 +38,8 @@ namespace Dalritro.Tests
             Assert.Equal(10, table.getLowest().getKey());
             Assert.Equal("c", table.getHighest().getValue());
             Assert.Throws<BadException>(() => Interpolator<int, string>.from(new Dictionary<int, string>()));
+            var nullValue = Interpolator<int, string>.from(new Dictionary<int, string> { { 1, null } }).getLowest();
+            Assert.Contains(new InterpolatorEntry<int, string>(1, null), new HashSet<InterpolatorEntry<int, string>> { nullValue });
         }
 
         [Theory]

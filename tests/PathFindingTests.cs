@@ -46,6 +46,8 @@ namespace Dalritro.Tests
             Assert.Equal(5, XY.distance(new MilliCellXY(0, 0), new MilliCellXY(3, 4)));
             Assert.Equal(1, XY.distance(new MilliCellXY(0, 0), new MilliCellXY(1, 1)));
             Assert.Equal(1414, XY.distance(0, 0, 1, 1, 1000));
+            Assert.Equal(80000, XY.distance(0, 0, 48, 64, 1000));
+            Assert.Equal(80000, XY.distance(new MilliCellXY(0, 0), new MilliCellXY(48000, 64000)));
             MilliCellXY from = new MilliCellXY(0, 0), to = new MilliCellXY(10, -10);
             Assert.Same(from, XY.towards(from, to, 0, 3));
             Assert.Same(to, XY.towards(from, to, 4, 3));

@@ -62,6 +62,7 @@ namespace Util
                     onSuccess(response);
                 }
             }
+            request.Dispose();
         }
 
         private static void fail(string message)

@@ -58,7 +58,8 @@ namespace Util
         {
             if (!Application.isEditor)
             {
-                UnityEngine.Debug.Log(msg);
+                string s = args.Length > 0 ? string.Format(msg, args) : msg;
+                UnityEngine.Debug.Log(s);
             }
         }
 

@@ -85,7 +85,7 @@ namespace DALRITRO.Client
 		{
 			var form = new WWWForm();
 			form.AddField("call", Convert.ToBase64String(call));
-			var request = UnityWebRequest.Post(_settings.getPortal(), form);
+			using var request = UnityWebRequest.Post(_settings.getPortal(), form);
 			yield return request.Send();
 			if (request.isNetworkError || request.responseCode >= 400)
 			{

@@ -633,6 +633,8 @@ namespace DALRITRO.Controller
             // While this flag is true, Update does not start another request. Both callbacks clear
             // it.
             _featuresUpdating = true;
+            // A reply to a request sent outside move mode does not leave a move mode entered since.
+            bool sentInMoveMode = _moveTowerMode;
             
             LatLon avatarPosition = GoAvatar.GetCurrentLatLon();
             _userClient.tileService.FindFeaturesForUser(avatarPosition.latitude, avatarPosition.longitude).OnSuccess(
@@ -657,7 +659,7 @@ namespace DALRITRO.Controller
                         {
                             // Only the first item is used, and only if it is a map features item.
                             FMapFeatures mapFeatures = features.items[0] as FMapFeatures;
-                            if (mapFeatures != null)
+                            if (mapFeatures != null && (sentInMoveMode || !_moveTowerMode))
                             {
                                 UpdateMapFeatures(mapFeatures);
                             }

@@ -19,9 +19,13 @@ namespace DALRITRO.Controller {
 
         private void OnMove() {
             Ray worldMousePos = Camera.main.ScreenPointToRay(Input.mousePosition); 
-            // The pointer ray is projected onto the ground plane y = 0.
+            // The pointer ray is projected onto the ground plane y = 0; a ray that misses it leaves
+            // the tower where it is.
             var plane = new Plane(Vector3.up, /* y of plane */ new Vector3(0, 0, 0) );
-            plane.Raycast(worldMousePos, out var distance); 
+            if (!plane.Raycast(worldMousePos, out var distance))
+            {
+                return;
+            }
             Vector3 sp = worldMousePos.GetPoint(distance);
             float len = sp.magnitude;
             // The tower is clamped to the circle around the origin. For example, with radius 50 a

@@ -25,7 +25,10 @@ namespace DALRITRO.Controller {
         {
             Ray worldMousePos = Camera.main.ScreenPointToRay(Input.mousePosition); 
             var plane = new Plane(Vector3.up, /* y of plane */ new Vector3(0, 0, 0) );
-            plane.Raycast(worldMousePos, out var distance); 
+            if (!plane.Raycast(worldMousePos, out var distance))
+            {
+                return;
+            }
             Vector3 sp = worldMousePos.GetPoint(distance);
             float len = sp.magnitude;
             if (len > MoveRadiusMeters)

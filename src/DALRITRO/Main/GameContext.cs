@@ -279,6 +279,10 @@ namespace DALRITRO.Main
                     }
                 }
             }
+            else if (authTask.IsCanceled)
+            {
+                OnPhoneVerifierFailed("firebase", "Firebase sign-in was cancelled");
+            }
             else
             {
                 Log.Info("Firebase verification succeed");

@@ -23,12 +23,12 @@ namespace GoMap.Scripts
         public GORenderingOptions defaultRendering;
         public GORenderingOptions[] renderingOptions;
         /// <summary>
-        /// Derived from layerType. The setter calls itself, so assigning it recurses without end.
+        /// Derived from layerType; assigning it sets the layerType of that name.
         /// </summary>
         public string name 
         {
             get { return layerType.ToString(); }
-            set { name = value; }
+            set { layerType = (GOLayerType) Enum.Parse(typeof(GOLayerType), value); }
         }
         
         /// <summary>

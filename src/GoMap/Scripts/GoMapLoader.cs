@@ -106,11 +106,12 @@ namespace GoMap.Scripts
                         {
                             // The buffer grows by MemBuffer before every read so there is always
                             // free room past Length. GetBuffer exposes the raw array, so gzip
-                            // writes straight into it with no extra copy.
+                            // writes straight into it. Writing those bytes onto themselves then
+                            // moves Length past them; SetLength would zero them.
                             output.Capacity = (int)output.Length + MemBuffer;
                             count = gzip.Read(output.GetBuffer(), (int)output.Length, output.Capacity - (int)output.Length);
                             if (count > 0)
-                                output.SetLength(output.Length + count);
+                                output.Write(output.GetBuffer(), (int)output.Length, count);
                         }
                         while (count > 0);
                         return output.ToArray();
@@ -613,10 +614,9 @@ namespace GoMap.Scripts
                     Vector3 vector25 = geometry[geometry.Count - 1];
                     Vector3 vector26 = Vector3.Cross(Vector3.down, (vector25 - vector24).normalized).normalized;
                     // These are the exit pair (slots 2 and 3) of the last joint, count-2 of
-                    // count-1. The stride math treats the joint index as count-1, with num4 as
-                    // base.
-                    int item5 = num4 + (count - 1) * 4 + 2;
-                    int item6 = num4 + (count - 1) * 4 + 3;
+                    // count-1, with num4 as base.
+                    int item5 = num4 + (count - 2) * 4 + 2;
+                    int item6 = num4 + (count - 2) * 4 + 3;
                     vertices.Insert(num3++, vector25 + vector26 * width);
                     vertices.Insert(num3++, vector25 - vector26 * width);
                     int item9 = num3 - 2;

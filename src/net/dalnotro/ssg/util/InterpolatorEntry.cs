@@ -42,25 +42,25 @@ namespace net.dalnotro.ssg.util
 				return false;
 			}
 			InterpolatorEntry<K, V> entry = (InterpolatorEntry<K, V>)o;
-			// Key and value must be non-null for Equals and GetHashCode.
+			// A null key or value equals only null, and hashes to 0.
 			object __object = key;
-			if (!__object.Equals(entry.key))
+			if (!Equals(__object, entry.key))
 			{
 				return false;
 			}
 			object __object0 = value;
-			return __object0.Equals(entry.value);
+			return Equals(__object0, entry.value);
 		}
 
 		public override int GetHashCode()
 		{
 			int result;
 			object __object = key;
-			result = __object.GetHashCode();
+			result = __object == null ? 0 : __object.GetHashCode();
 			// Hash is 31 times the key hash plus the value hash.
 			int __result = 31 * result;
 			object __object0 = value;
-			result = __result + __object0.GetHashCode();
+			result = __result + (__object0 == null ? 0 : __object0.GetHashCode());
 			return result;
 		}
 

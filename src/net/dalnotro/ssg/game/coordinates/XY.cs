@@ -59,14 +59,14 @@ namespace net.dalnotro.ssg.game.coordinates {
             int dx = a.x - b.x, dy = a.y - b.y;
             // Adding 0.5 before the square root and truncating gives a rounded result for
             // near-integer roots: dx=3, dy=4 gives sqrt(25.5)=5.05, so 5.
-            return (int) System.Math.Sqrt(0.5 + dx * dx + dy * dy);
+            return (int) System.Math.Sqrt(0.5 + (double) dx * dx + (double) dy * dy);
         }
 
         public static int distance(int ax, int ay, int bx, int by, int precision) {
             // Scales the deltas before the root to keep fractional precision, e.g. precision 1000
             // returns the distance in thousandths.
             int dx = precision * (ax - bx), dy = precision * (ay - by);
-            return (int)System.Math.Sqrt(0.5 + dx * dx + dy * dy);
+            return (int)System.Math.Sqrt(0.5 + (double) dx * dx + (double) dy * dy);
         }
 
         public static T towards<T>(T from, T to, long step, long total) where T : XY<T> {
@@ -94,10 +94,10 @@ namespace net.dalnotro.ssg.game.coordinates {
         }
 
         /// <summary>
-        /// Squared distance in int; it can overflow when deltas exceed about 46340.
+        /// Squared distance in long, so deltas past 46340 do not overflow it.
         /// </summary>
-        public static int distance2<T>(T a, T b) where T : XY<T> {
-            int dx = a.x - b.x, dy = a.y - b.y;
+        public static long distance2<T>(T a, T b) where T : XY<T> {
+            long dx = a.x - b.x, dy = a.y - b.y;
             return dx * dx + dy * dy;
         }
 
@@ -109,9 +109,9 @@ namespace net.dalnotro.ssg.game.coordinates {
             return distance2(x1, y1, x2, y2) <= (range * range);
         }
 
-        public static int distance2(int x1, int y1, int x2, int y2) {
-            var dx = x1 - x2;
-            var dy = y1 - y2;
+        public static long distance2(int x1, int y1, int x2, int y2) {
+            long dx = x1 - x2;
+            long dy = y1 - y2;
             return dx * dx + dy * dy;
         }
 
@@ -127,7 +127,7 @@ namespace net.dalnotro.ssg.game.coordinates {
             var dy = eye.y - center.y;
             // Scales the center-to-eye vector to length r; the int casts truncate toward the
             // center.
-            var m = r / System.Math.Sqrt(dx * dx + dy * dy);
+            var m = r / System.Math.Sqrt((double) dx * dx + (double) dy * dy);
             return center.newInstance(center.x + (int) (dx * m), center.y + (int) (dy * m));
         }
     }

@@ -62,9 +62,9 @@ namespace net.dalnotro.ssg.game.go {
         }
 
         public static bool isSupported(double latitude, double longitude) {
-            // Limited to about ±85.06 degrees, near the Web Mercator cutoff where tileY stays
+            // Limited to about ±85.0511 degrees, the Web Mercator cutoff where tileY stays
             // finite and within range.
-            return latitude >= -85.06 && latitude <= 85.06 && longitude >= -180 && longitude <= 180;
+            return latitude >= -85.0511 && latitude <= 85.0511 && longitude >= -180 && longitude <= 180;
         }
 
         public static double distanceBetween(double aLatitude, double aLongitude, double bLatitude, double bLongitude) {
@@ -245,10 +245,11 @@ namespace net.dalnotro.ssg.game.go {
 
         public override int GetHashCode() {
             var result = 0;
-            var temp = BitConverter.DoubleToInt64Bits(latitude);
+            // -0.0 hashes as 0.0, as Equals counts them equal.
+            var temp = BitConverter.DoubleToInt64Bits(latitude == 0 ? 0.0 : latitude);
             // Folds each double's 64 bits into 32 bits by XOR of its high and low halves.
             result = (int) (temp ^ (long) ((ulong) temp >> 32));
-            temp = BitConverter.DoubleToInt64Bits(longitude);
+            temp = BitConverter.DoubleToInt64Bits(longitude == 0 ? 0.0 : longitude);
             result = 31 * result + (int) (temp ^ (long) ((ulong) temp >> 32));
             return result;
         }

@@ -61,7 +61,7 @@ namespace net.dalnotro.ssg.game.util {
             var dy = pos.y - target.y;
             // Projects the unit onto the circle of radius attackRange around the target, on the
             // side it is approaching from.
-            var m = attackRange / System.Math.Sqrt(dx * dx + dy * dy);
+            var m = attackRange / System.Math.Sqrt((double) dx * dx + (double) dy * dy);
             var targetDxF = dx * m;
             var targetDyF = dy * m;
             var x = target.x + (int) (targetDxF);
