@@ -11,7 +11,7 @@ public class FBanUpdate : FBaseItemUpdate {
   }
   public override void ReadExternal(FInputStream stream) {
     base.ReadExternal(stream);
-    fullBan = (bool) stream.ReadBoolean();
+    fullBan = stream.ReadBoolean();
   }
   public override void WriteExternal(FOutputStream stream) {
     base.WriteExternal(stream);

@@ -31,19 +31,19 @@ namespace Gen
 			// The base class fields come first on the stream. An override that skips this call
 			// shifts every field after it.
 			base.ReadExternal (stream);
-			amountOfFollowers = ((int)stream.ReadInt32 ());
-			blocked = ((bool)stream.ReadBoolean ());
+			amountOfFollowers = stream.ReadInt32 ();
+			blocked = stream.ReadBoolean ();
 			// These use dynamic reads while the auction update uses static reads for FGold. The
 			// writer must use the matching dynamic call for the same field.
 			fastSellPrice = ((FGold)stream.ReadDynamicObject ());
 			nextPaymentGold = ((FGold)stream.ReadDynamicObject ());
 			// This is a 64-bit value. Writing it as Int32 would throw off the position of every
 			// field after it.
-			nextPaymentTimestamp = ((long)stream.ReadInt64 ());
+			nextPaymentTimestamp = stream.ReadInt64 ();
 			ownerId = ((FUUID)stream.ReadDynamicObject ());
 			ownerName = ((string)stream.ReadDynamicObject ());
 			ownerThumbnailId = ((FUUID)stream.ReadDynamicObject ());
-			skin = ((int)stream.ReadInt32 ());
+			skin = stream.ReadInt32 ();
 		}
 
 		override

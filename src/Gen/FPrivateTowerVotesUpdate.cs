@@ -23,7 +23,7 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			ttlSeconds = ((int)stream.ReadInt32 ());
+			ttlSeconds = stream.ReadInt32 ();
 			// Reads a list of one known element type. WriteExternal must pair it with
 			// WriteStaticCollection and the same flag.
 			voteItems = stream.ReadStaticList<FTowerVoteItem> (true);

@@ -25,16 +25,16 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			auctionFinishInSeconds = ((int)stream.ReadInt32 ());
-			isAuction = ((bool)stream.ReadBoolean ());
-			isFavoriteForCurrentUser = ((bool)stream.ReadBoolean ());
+			auctionFinishInSeconds = stream.ReadInt32 ();
+			isAuction = stream.ReadBoolean ();
+			isFavoriteForCurrentUser = stream.ReadBoolean ();
 			ownerDisplayName = ((string)stream.ReadDynamicObject ());
 			ownerId = ((FUUID)stream.ReadDynamicObject ());
 			ownerThumbnail = ((FUUID)stream.ReadDynamicObject ());
 			// Static read of a known type. The writer must use WriteStaticObject for this field,
 			// never a dynamic write.
 			towerId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			towerTitle = ((string)stream.ReadUtfString ());
+			towerTitle = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

@@ -22,13 +22,13 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			currency = ((string)stream.ReadUtfString ());
+			currency = stream.ReadUtfString ();
 			// The price is a double here, while FPurchaseResult uses floats. The matching write
 			// must stay WriteDouble.
-			localizedPrice = ((double)stream.ReadDouble ());
-			localizedPriceStr = ((string)stream.ReadUtfString ());
-			productId = ((string)stream.ReadUtfString ());
-			receiptStr = ((string)stream.ReadUtfString ());
+			localizedPrice = stream.ReadDouble ();
+			localizedPriceStr = stream.ReadUtfString ();
+			productId = stream.ReadUtfString ();
+			receiptStr = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

@@ -24,9 +24,9 @@ namespace Gen
 		{
 			base.ReadExternal (stream);
 			about = ((string)stream.ReadDynamicObject ());
-			age = ((int)stream.ReadInt32 ());
+			age = stream.ReadInt32 ();
 			fullAvatarId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			rating = ((int)stream.ReadInt32 ());
+			rating = stream.ReadInt32 ();
 		}
 
 		override

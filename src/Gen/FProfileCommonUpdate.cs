@@ -23,10 +23,10 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			isCurrentUser = ((bool)stream.ReadBoolean ());
-			isOnline = ((bool)stream.ReadBoolean ());
+			isCurrentUser = stream.ReadBoolean ();
+			isOnline = stream.ReadBoolean ();
 			thumbnailId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			userName = ((string)stream.ReadUtfString ());
+			userName = stream.ReadUtfString ();
 		}
 
 		override

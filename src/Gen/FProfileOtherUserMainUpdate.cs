@@ -27,12 +27,12 @@ namespace Gen
 			base.ReadExternal (stream);
 			// The boolean flags are not grouped together. fullAvatarId sits between
 			// currentUserCanUnblock and inFavorites because of the alphabetical order.
-			blocked = ((bool)stream.ReadBoolean ());
-			canComment = ((bool)stream.ReadBoolean ());
-			currentUserCanUnblock = ((bool)stream.ReadBoolean ());
+			blocked = stream.ReadBoolean ();
+			canComment = stream.ReadBoolean ();
+			currentUserCanUnblock = stream.ReadBoolean ();
 			fullAvatarId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			inFavorites = ((bool)stream.ReadBoolean ());
-			rating = ((int)stream.ReadInt32 ());
+			inFavorites = stream.ReadBoolean ();
+			rating = stream.ReadInt32 ();
 		}
 
 		override

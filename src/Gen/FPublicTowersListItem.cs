@@ -28,13 +28,13 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			amountOfUsersInChallenge = ((int)stream.ReadInt32 ());
-			challengeTitle = ((string)stream.ReadUtfString ());
-			inChallenge = ((bool)stream.ReadBoolean ());
-			isFavoriteForCurrentUser = ((bool)stream.ReadBoolean ());
-			secondsTillNextWorkflowStep = ((int)stream.ReadInt32 ());
+			amountOfUsersInChallenge = stream.ReadInt32 ();
+			challengeTitle = stream.ReadUtfString ();
+			inChallenge = stream.ReadBoolean ();
+			isFavoriteForCurrentUser = stream.ReadBoolean ();
+			secondsTillNextWorkflowStep = stream.ReadInt32 ();
 			towerId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			towerTitle = ((string)stream.ReadUtfString ());
+			towerTitle = stream.ReadUtfString ();
 			// Dynamic lists, paired with WriteDynamicCollection.
 			usersInChallenge = stream.ReadDynamicList<FUUID> (true);
 			usersInChallengeThumbnail = stream.ReadDynamicList<FUUID> (true);

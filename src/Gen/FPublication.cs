@@ -56,34 +56,34 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			anonymously = ((bool)stream.ReadBoolean ());
+			anonymously = stream.ReadBoolean ();
 			authorId = ((FUUID)stream.ReadDynamicObject ());
 			authorName = ((string)stream.ReadDynamicObject ());
 			authorThumbnail = ((FUUID)stream.ReadDynamicObject ());
 			background = ((string)stream.ReadDynamicObject ());
-			banned = ((bool)stream.ReadBoolean ());
-			canDelete = ((bool)stream.ReadBoolean ());
+			banned = stream.ReadBoolean ();
+			canDelete = stream.ReadBoolean ();
 			challengeTitle = ((string)stream.ReadDynamicObject ());
 			challengeTowerId = ((FUUID)stream.ReadDynamicObject ());
 			// Embedded comments and links are dynamic lists. commentsCount is a separate integer.
 			comments = stream.ReadDynamicList<FSimpleComment> (true);
-			commentsCount = ((int)stream.ReadInt32 ());
-			currentUserIsOwner = ((bool)stream.ReadBoolean ());
+			commentsCount = stream.ReadInt32 ();
+			currentUserIsOwner = stream.ReadBoolean ();
 			externalLinks = stream.ReadDynamicList<FExternalLink> (true);
 			imageId = ((FUUID)stream.ReadDynamicObject ());
 			invitedUserId = ((FUUID)stream.ReadDynamicObject ());
 			invitedUserThumbnail = ((FUUID)stream.ReadDynamicObject ());
 			invitedUsername = ((string)stream.ReadDynamicObject ());
-			isChallenge = ((bool)stream.ReadBoolean ());
-			isChronicle = ((bool)stream.ReadBoolean ());
-			isPrivateTower = ((bool)stream.ReadBoolean ());
-			isRePost = ((bool)stream.ReadBoolean ());
-			isStory = ((bool)stream.ReadBoolean ());
-			isSystem = ((bool)stream.ReadBoolean ());
-			liked = ((bool)stream.ReadBoolean ());
-			likesCount = ((int)stream.ReadInt32 ());
+			isChallenge = stream.ReadBoolean ();
+			isChronicle = stream.ReadBoolean ();
+			isPrivateTower = stream.ReadBoolean ();
+			isRePost = stream.ReadBoolean ();
+			isStory = stream.ReadBoolean ();
+			isSystem = stream.ReadBoolean ();
+			liked = stream.ReadBoolean ();
+			likesCount = stream.ReadInt32 ();
 			// postTtl is 64-bit and sits between likesCount and publicationId.
-			postTtl = ((long)stream.ReadInt64 ());
+			postTtl = stream.ReadInt64 ();
 			// Static read. It must stay paired with WriteStaticObject.
 			publicationId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 			rePostAuthorId = ((FUUID)stream.ReadDynamicObject ());
@@ -92,9 +92,9 @@ namespace Gen
 			rePostBackground = ((string)stream.ReadDynamicObject ());
 			rePostPublicationId = ((FUUID)stream.ReadDynamicObject ());
 			rePostText = ((string)stream.ReadDynamicObject ());
-			reported = ((bool)stream.ReadBoolean ());
-			sharedByMe = ((bool)stream.ReadBoolean ());
-			sharedCount = ((int)stream.ReadInt32 ());
+			reported = stream.ReadBoolean ();
+			sharedByMe = stream.ReadBoolean ();
+			sharedCount = stream.ReadInt32 ();
 			text = ((string)stream.ReadDynamicObject ());
 		}
 

@@ -21,7 +21,7 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			canComment = ((bool)stream.ReadBoolean ());
+			canComment = stream.ReadBoolean ();
 			currentUserThumbId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 			publication = ((FPublication)stream.ReadDynamicObject ());
 		}

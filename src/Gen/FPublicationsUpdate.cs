@@ -22,7 +22,7 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			hasNext = ((bool)stream.ReadBoolean ());
+			hasNext = stream.ReadBoolean ();
 			publications = stream.ReadStaticList<FPublication> (true);
 		}
 

@@ -19,9 +19,9 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			gold = ((long)stream.ReadInt64 ());
-			price = ((string)stream.ReadUtfString ());
-			productId = ((string)stream.ReadUtfString ());
+			gold = stream.ReadInt64 ();
+			price = stream.ReadUtfString ();
+			productId = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

@@ -22,11 +22,11 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			currency = ((string)stream.ReadUtfString ());
-			netRevenue = ((float)stream.ReadFloat ());
-			quantity = ((int)stream.ReadInt32 ());
-			revenue = ((float)stream.ReadFloat ());
-			transactionId = ((string)stream.ReadUtfString ());
+			currency = stream.ReadUtfString ();
+			netRevenue = stream.ReadFloat ();
+			quantity = stream.ReadInt32 ();
+			revenue = stream.ReadFloat ();
+			transactionId = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

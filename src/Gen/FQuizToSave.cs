@@ -21,10 +21,10 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			finishTime = ((long)stream.ReadInt64 ());
-			voteOption1 = ((string)stream.ReadUtfString ());
-			voteOption2 = ((string)stream.ReadUtfString ());
-			voteOption3 = ((string)stream.ReadUtfString ());
+			finishTime = stream.ReadInt64 ();
+			voteOption1 = stream.ReadUtfString ();
+			voteOption2 = stream.ReadUtfString ();
+			voteOption3 = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

@@ -21,10 +21,10 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			maxFirstNameLength = ((int)stream.ReadInt32 ());
-			maxLastNameLength = ((int)stream.ReadInt32 ());
-			minFirstNameLength = ((int)stream.ReadInt32 ());
-			minLastNameLength = ((int)stream.ReadInt32 ());
+			maxFirstNameLength = stream.ReadInt32 ();
+			maxLastNameLength = stream.ReadInt32 ();
+			minFirstNameLength = stream.ReadInt32 ();
+			minLastNameLength = stream.ReadInt32 ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

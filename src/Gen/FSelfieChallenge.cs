@@ -22,9 +22,9 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			hash = ((string)stream.ReadUtfString ());
+			hash = stream.ReadUtfString ();
 			invitedUserId = ((FUUID)stream.ReadDynamicObject ());
-			language = ((string)stream.ReadUtfString ());
+			language = stream.ReadUtfString ();
 			tempImageId = ((FUUID)stream.ReadDynamicObject ());
 			towerId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 		}

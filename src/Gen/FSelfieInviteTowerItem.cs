@@ -20,10 +20,10 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			challenge = ((string)stream.ReadUtfString ());
+			challenge = stream.ReadUtfString ();
 			id = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			name = ((string)stream.ReadUtfString ());
-			secondsLeft = ((int)stream.ReadInt32 ());
+			name = stream.ReadUtfString ();
+			secondsLeft = stream.ReadInt32 ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

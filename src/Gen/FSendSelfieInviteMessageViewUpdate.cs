@@ -26,8 +26,8 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			challenge = ((string)stream.ReadUtfString ());
-			secondsLeft = ((int)stream.ReadInt32 ());
+			challenge = stream.ReadUtfString ();
+			secondsLeft = stream.ReadInt32 ();
 			towerId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 			userIds = stream.ReadStaticList<FUUID> (true);
 			userNames = stream.ReadStaticList<string> (true);

@@ -19,9 +19,9 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			anonymously = ((bool)stream.ReadBoolean ());
-			text = ((string)stream.ReadUtfString ());
-			username = ((string)stream.ReadUtfString ());
+			anonymously = stream.ReadBoolean ();
+			text = stream.ReadUtfString ();
+			username = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

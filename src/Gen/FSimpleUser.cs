@@ -21,7 +21,7 @@ namespace Gen
 		{
 			id = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 			userThumbnail = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			username = ((string)stream.ReadUtfString ());
+			username = stream.ReadUtfString ();
 		}
 
 		public void WriteExternal (DALRITRO.Serializer.FOutputStream stream)

@@ -21,10 +21,10 @@ namespace Gen
 
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
-			commonFriends = ((int)stream.ReadInt32 ());
-			isNew = ((bool)stream.ReadBoolean ());
+			commonFriends = stream.ReadInt32 ();
+			isNew = stream.ReadBoolean ();
 			userId = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
-			userName = ((string)stream.ReadUtfString ());
+			userName = stream.ReadUtfString ();
 			userThumbnail = ((FUUID)stream.ReadStaticObject (typeof(FUUID)));
 		}
 

@@ -32,8 +32,8 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			auctionStartTimeLeft = ((long)stream.ReadInt64 ());
-			auctionTtl = ((long)stream.ReadInt64 ());
+			auctionStartTimeLeft = stream.ReadInt64 ();
+			auctionTtl = stream.ReadInt64 ();
 			betStep = ((FGold)stream.ReadStaticObject (typeof(FGold)));
 			currentBet = ((FGold)stream.ReadStaticObject (typeof(FGold)));
 			// These three fields sit between currentBet and currentUserGold in the alphabetical
@@ -42,10 +42,10 @@ namespace Gen
 			currentBetOwnerUserName = ((string)stream.ReadDynamicObject ());
 			currentBetOwnerUserThumbnail = ((FUUID)stream.ReadDynamicObject ());
 			currentUserGold = ((FGold)stream.ReadStaticObject (typeof(FGold)));
-			hasAuctionNear = ((bool)stream.ReadBoolean ());
-			hasTowerNear = ((bool)stream.ReadBoolean ());
+			hasAuctionNear = stream.ReadBoolean ();
+			hasTowerNear = stream.ReadBoolean ();
 			minPossibleBet = ((FGold)stream.ReadStaticObject (typeof(FGold)));
-			nearPrivateTowerMeters = ((int)stream.ReadInt32 ());
+			nearPrivateTowerMeters = stream.ReadInt32 ();
 			ownerId = ((FUUID)stream.ReadDynamicObject ());
 		}
 

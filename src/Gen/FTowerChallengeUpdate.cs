@@ -25,12 +25,12 @@ namespace Gen
 		public void ReadExternal (DALRITRO.Serializer.FInputStream stream)
 		{
 			base.ReadExternal (stream);
-			currentUserCanUploadImage = ((bool)stream.ReadBoolean ());
-			currentUserHasDeletedImage = ((bool)stream.ReadBoolean ());
+			currentUserCanUploadImage = stream.ReadBoolean ();
+			currentUserHasDeletedImage = stream.ReadBoolean ();
 			invitedSelfieUser = ((FSimpleUser)stream.ReadDynamicObject ());
-			isChallenge = ((bool)stream.ReadBoolean ());
-			taskTitle = ((string)stream.ReadUtfString ());
-			ttlNextWorkflowStep = ((long)stream.ReadInt64 ());
+			isChallenge = stream.ReadBoolean ();
+			taskTitle = stream.ReadUtfString ();
+			ttlNextWorkflowStep = stream.ReadInt64 ();
 		}
 
 		override

@@ -28,7 +28,7 @@ namespace Gen
 			firstPublications = stream.ReadStaticList<FPublication> (true);
 			otherPublicationIds = stream.ReadStaticList<FUUID> (true);
 			selectedPublication = ((FPublication)stream.ReadDynamicObject ());
-			selectedPublicationPlace = ((int)stream.ReadInt32 ());
+			selectedPublicationPlace = stream.ReadInt32 ();
 		}
 
 		override

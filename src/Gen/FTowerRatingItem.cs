@@ -18,11 +18,11 @@ public class FTowerRatingItem : FObject {
   /// Reads must mirror WriteExternal exactly, field for field.
   /// </summary>
   public void ReadExternal(FInputStream stream) {
-    displayName = (string) stream.ReadUtfString();
+    displayName = stream.ReadUtfString();
     id = (FUUID) stream.ReadStaticObject(typeof(FUUID));
-    lastUpdatedTime = (double) stream.ReadDouble();
+    lastUpdatedTime = stream.ReadDouble();
     thumbnailId = (FUUID) stream.ReadStaticObject(typeof(FUUID));
-    victoryPoints = (int) stream.ReadInt32();
+    victoryPoints = stream.ReadInt32();
   }
   public void WriteExternal(FOutputStream stream) {
     stream.WriteUtfString(displayName);

@@ -13,7 +13,7 @@ public class FTowerRatingUpdate : FBaseItemUpdate {
   public override void ReadExternal(FInputStream stream) {
     base.ReadExternal(stream);
     // The true flag must match the one passed to WriteStaticCollection below.
-    ratingItems = (System.Collections.Generic.List<FTowerRatingItem>) stream.ReadStaticList<FTowerRatingItem>(true);
+    ratingItems = stream.ReadStaticList<FTowerRatingItem>(true);
   }
   public override void WriteExternal(FOutputStream stream) {
     base.WriteExternal(stream);

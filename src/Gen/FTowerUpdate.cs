@@ -18,9 +18,9 @@ public class FTowerUpdate : FBaseItemUpdate {
     // Two booleans sit between id and name, so swapping isFavorite and isPrivate would silently
     // swap their meaning.
     id = (FUUID) stream.ReadStaticObject(typeof(FUUID));
-    isFavorite = (bool) stream.ReadBoolean();
-    isPrivate = (bool) stream.ReadBoolean();
-    name = (string) stream.ReadUtfString();
+    isFavorite = stream.ReadBoolean();
+    isPrivate = stream.ReadBoolean();
+    name = stream.ReadUtfString();
   }
   public override void WriteExternal(FOutputStream stream) {
     base.WriteExternal(stream);

@@ -14,9 +14,9 @@ public class FTowerVoteItem : FObject {
   }
   public void ReadExternal(FInputStream stream) {
     // Reading order must mirror WriteExternal below.
-    hasCurrentUserVote = (bool) stream.ReadBoolean();
-    likes = (int) stream.ReadInt32();
-    title = (string) stream.ReadUtfString();
+    hasCurrentUserVote = stream.ReadBoolean();
+    likes = stream.ReadInt32();
+    title = stream.ReadUtfString();
     voteId = (FUUID) stream.ReadStaticObject(typeof(FUUID));
   }
   public void WriteExternal(FOutputStream stream) {

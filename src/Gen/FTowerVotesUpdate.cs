@@ -19,10 +19,10 @@ public class FTowerVotesUpdate : FBaseItemUpdate {
     // carry its own type tag.
     challengeTitle = (string) stream.ReadDynamicObject();
     // Both countdowns are whole seconds.
-    secondsToFinish = (int) stream.ReadInt32();
-    secondsToNextChallenge = (int) stream.ReadInt32();
+    secondsToFinish = stream.ReadInt32();
+    secondsToNextChallenge = stream.ReadInt32();
     // The item flag must stay equal on both sides.
-    voteItems = (System.Collections.Generic.List<FTowerVoteItem>) stream.ReadStaticList<FTowerVoteItem>(true);
+    voteItems = stream.ReadStaticList<FTowerVoteItem>(true);
   }
   public override void WriteExternal(FOutputStream stream) {
     base.WriteExternal(stream);

@@ -23,12 +23,12 @@ public class FTowerWinnersUpdate : FBaseItemUpdate {
     base.ReadExternal(stream);
     // The int list and the list of ids are read independently; any positional match between likes
     // and publications is kept only by the sender.
-    allLikes = (System.Collections.Generic.List<int>) stream.ReadStaticList<int>(true);
-    allPublications = (System.Collections.Generic.List<FUUID>) stream.ReadStaticList<FUUID>(true);
-    firstPublications = (System.Collections.Generic.List<FPublication>) stream.ReadStaticList<FPublication>(true);
-    loadNewPublicationsFrom = (int) stream.ReadInt32();
-    winners = (System.Collections.Generic.List<FUUID>) stream.ReadStaticList<FUUID>(true);
-    winnersThumbnails = (System.Collections.Generic.List<FUUID>) stream.ReadStaticList<FUUID>(true);
+    allLikes = stream.ReadStaticList<int>(true);
+    allPublications = stream.ReadStaticList<FUUID>(true);
+    firstPublications = stream.ReadStaticList<FPublication>(true);
+    loadNewPublicationsFrom = stream.ReadInt32();
+    winners = stream.ReadStaticList<FUUID>(true);
+    winnersThumbnails = stream.ReadStaticList<FUUID>(true);
   }
   /// <summary>
   /// Write order must stay identical to ReadExternal.

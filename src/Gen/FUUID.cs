@@ -14,10 +14,10 @@ public class FUUID : FObject {
   }
   public void ReadExternal(FInputStream stream) {
     // The least significant halves go on the wire first, and the same order is used when writing.
-    leastSigBits1 = (int) stream.ReadInt32();
-    leastSigBits2 = (int) stream.ReadInt32();
-    mostSigBits1 = (int) stream.ReadInt32();
-    mostSigBits2 = (int) stream.ReadInt32();
+    leastSigBits1 = stream.ReadInt32();
+    leastSigBits2 = stream.ReadInt32();
+    mostSigBits1 = stream.ReadInt32();
+    mostSigBits2 = stream.ReadInt32();
   }
   public void WriteExternal(FOutputStream stream) {
     stream.WriteInt32(leastSigBits1);

@@ -11,7 +11,7 @@ public class FUUIDList : FObject {
   public FUUIDList() {
   }
   public void ReadExternal(FInputStream stream) {
-    uuids = (System.Collections.Generic.List<FUUID>) stream.ReadStaticList<FUUID>(true);
+    uuids = stream.ReadStaticList<FUUID>(true);
   }
   public void WriteExternal(FOutputStream stream) {
     stream.WriteStaticCollection(uuids, true);

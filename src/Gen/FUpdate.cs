@@ -13,7 +13,7 @@ public class FUpdate : FObject {
   public void ReadExternal(FInputStream stream) {
     // Uses false here, unlike the typed lists elsewhere, because the elements are subclasses of
     // FBaseItemUpdate; WriteExternal passes the same flag.
-    items = (System.Collections.Generic.List<FBaseItemUpdate>) stream.ReadStaticList<FBaseItemUpdate>(false);
+    items = stream.ReadStaticList<FBaseItemUpdate>(false);
   }
   public void WriteExternal(FOutputStream stream) {
     stream.WriteStaticCollection(items, false);

@@ -12,7 +12,7 @@ public class FUpdateBoolean : FBaseItemUpdate {
   public override void ReadExternal(FInputStream stream) {
     // The base fields precede the value.
     base.ReadExternal(stream);
-    value = (bool) stream.ReadBoolean();
+    value = stream.ReadBoolean();
   }
   public override void WriteExternal(FOutputStream stream) {
     base.WriteExternal(stream);

@@ -13,7 +13,7 @@ public class FUploadUrl : FObject {
   public void ReadExternal(FInputStream stream) {
     // imageId comes before url in both directions.
     imageId = (FUUID) stream.ReadStaticObject(typeof(FUUID));
-    url = (string) stream.ReadUtfString();
+    url = stream.ReadUtfString();
   }
   public void WriteExternal(FOutputStream stream) {
     stream.WriteStaticObject(imageId);

@@ -28,24 +28,24 @@ public class FUser : FObject {
   /// the counts and must not be regrouped by type.
   /// </summary>
   public void ReadExternal(FInputStream stream) {
-    blocked = (bool) stream.ReadBoolean();
-    currentUserCanUnblock = (bool) stream.ReadBoolean();
-    follower = (bool) stream.ReadBoolean();
-    following = (bool) stream.ReadBoolean();
-    friend = (bool) stream.ReadBoolean();
-    friendRequestReceive = (bool) stream.ReadBoolean();
-    friendRequestSent = (bool) stream.ReadBoolean();
-    friendsCount = (int) stream.ReadInt32();
+    blocked = stream.ReadBoolean();
+    currentUserCanUnblock = stream.ReadBoolean();
+    follower = stream.ReadBoolean();
+    following = stream.ReadBoolean();
+    friend = stream.ReadBoolean();
+    friendRequestReceive = stream.ReadBoolean();
+    friendRequestSent = stream.ReadBoolean();
+    friendsCount = stream.ReadInt32();
     // onlineTtl is the only 64-bit field; reading it as Int32 would shift every field that
     // follows.
-    onlineTtl = (long) stream.ReadInt64();
-    rating = (int) stream.ReadInt32();
+    onlineTtl = stream.ReadInt64();
+    rating = stream.ReadInt32();
     // reject sits between rating and towersCount because of the alphabetical order.
-    reject = (bool) stream.ReadBoolean();
-    towersCount = (int) stream.ReadInt32();
+    reject = stream.ReadBoolean();
+    towersCount = stream.ReadInt32();
     userId = (FUUID) stream.ReadStaticObject(typeof(FUUID));
     userThumbnail = (FUUID) stream.ReadStaticObject(typeof(FUUID));
-    username = (string) stream.ReadUtfString();
+    username = stream.ReadUtfString();
   }
   /// <summary>
   /// Must mirror ReadExternal field for field.

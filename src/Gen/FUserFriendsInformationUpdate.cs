@@ -17,12 +17,12 @@ public class FUserFriendsInformationUpdate : FBaseItemUpdate {
   public override void ReadExternal(FInputStream stream) {
     base.ReadExternal(stream);
     // Alphabetical order of name, which differs from declaration order.
-    follower = (bool) stream.ReadBoolean();
-    following = (bool) stream.ReadBoolean();
-    friend = (bool) stream.ReadBoolean();
-    friendRequestReceive = (bool) stream.ReadBoolean();
-    friendRequestSent = (bool) stream.ReadBoolean();
-    friendsCount = (int) stream.ReadInt32();
+    follower = stream.ReadBoolean();
+    following = stream.ReadBoolean();
+    friend = stream.ReadBoolean();
+    friendRequestReceive = stream.ReadBoolean();
+    friendRequestSent = stream.ReadBoolean();
+    friendsCount = stream.ReadInt32();
   }
   /// <summary>
   /// Write order matches ReadExternal.

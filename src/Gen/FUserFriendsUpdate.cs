@@ -18,11 +18,11 @@ public class FUserFriendsUpdate : FBaseItemUpdate {
     base.ReadExternal(stream);
     // The scalars come first, then the lists in alphabetical order: friends,
     // friendsRequestReceive, friendsRequestSent.
-    canAddFriend = (bool) stream.ReadBoolean();
-    commonFriendsCount = (int) stream.ReadInt32();
-    friends = (System.Collections.Generic.List<FFriendView>) stream.ReadStaticList<FFriendView>(true);
-    friendsRequestReceive = (System.Collections.Generic.List<FFriendView>) stream.ReadStaticList<FFriendView>(true);
-    friendsRequestSent = (System.Collections.Generic.List<FFriendView>) stream.ReadStaticList<FFriendView>(true);
+    canAddFriend = stream.ReadBoolean();
+    commonFriendsCount = stream.ReadInt32();
+    friends = stream.ReadStaticList<FFriendView>(true);
+    friendsRequestReceive = stream.ReadStaticList<FFriendView>(true);
+    friendsRequestSent = stream.ReadStaticList<FFriendView>(true);
   }
   /// <summary>
   /// Keep in step with ReadExternal; the two request lists are easy to swap by mistake.

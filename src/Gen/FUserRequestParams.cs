@@ -11,7 +11,7 @@ public class FUserRequestParams : FObject {
   public FUserRequestParams() {
   }
   public void ReadExternal(FInputStream stream) {
-    fromMap = (bool) stream.ReadBoolean();
+    fromMap = stream.ReadBoolean();
     userId = (FUUID) stream.ReadStaticObject(typeof(FUUID));
   }
   public void WriteExternal(FOutputStream stream) {

@@ -15,11 +15,11 @@ public class FUserSettings : FObject {
   public FUserSettings() {
   }
   public void ReadExternal(FInputStream stream) {
-    aboutMeText = (string) stream.ReadUtfString();
+    aboutMeText = stream.ReadUtfString();
     // The image ids and interestedIn use dynamic objects, so they may be null; gender is a plain
     // enum and cannot be null.
     avatarImageId = (FUUID) stream.ReadDynamicObject();
-    birthdayYmd = (int) stream.ReadInt32();
+    birthdayYmd = stream.ReadInt32();
     // The enum is read and written with its type given, so new members must be added on both
     // client and server.
     gender = (FUserGender) stream.ReadEnum(typeof(FUserGender));
