@@ -38,8 +38,8 @@ namespace GoMap.Scripts
                         // Runs on a pool thread. A cached file that fails to decompress, parse or
                         // mesh is deleted, so the next load fetches it again. The exception still
                         // surfaces to the handler as an error string.
-                        List<TileFormat.GoLayer> tile2 = TileFormat.ParseTile(Decompreess(File.ReadAllBytes(filePath)));
-                        return BuildMeshes(map, tile, tile2);
+                        List<TileFormat.GoLayer> layers = TileFormat.ParseTile(Decompreess(File.ReadAllBytes(filePath)));
+                        return BuildMeshes(map, tile, layers);
                     }
                     catch (Exception)
                     {
@@ -79,8 +79,8 @@ namespace GoMap.Scripts
                 }
                 job = delegate ()
                 {
-                    byte[] tile3 = Decompreess(data);
-                    List<TileFormat.GoLayer> meshes = BuildMeshes(map, tile, TileFormat.ParseTile(tile3));
+                    byte[] bytes = Decompreess(data);
+                    List<TileFormat.GoLayer> meshes = BuildMeshes(map, tile, TileFormat.ParseTile(bytes));
                     Directory.CreateDirectory(dir);
                     // The raw downloaded bytes are cached, possibly still gzipped, and only after
                     // parsing and meshing succeed. A bad payload is never written to disk.
@@ -124,14 +124,14 @@ namespace GoMap.Scripts
             }
         }
 
-        private static List<TileFormat.GoLayer> BuildMeshes(GoMap map, Tile tileCoords, List<TileFormat.GoLayer> tile)
+        private static List<TileFormat.GoLayer> BuildMeshes(GoMap map, Tile tileCoords, List<TileFormat.GoLayer> layers)
         {
             // The metre size of a zoom-16 tile at the map centre's latitude is scaled by 2^(16 -
-            // zoom). For a zoom-14 tile that gives a*4. A zoom above 16 makes the shift count
-            // negative, and C# masks the shift count.
-            double a = (double)Tile.sizeMeters(LatLon.tileY(map.WorldCenter.latitude, 16), 16);
-            double b = a * (double)(1 << 16 - tileCoords.zoom);
-            foreach (TileFormat.GoLayer layer in tile)
+            // zoom). For a zoom-14 tile that gives baseTileSize*4. A zoom above 16 makes the
+            // shift count negative, and C# masks the shift count.
+            double baseTileSize = Tile.sizeMeters(LatLon.tileY(map.WorldCenter.latitude, 16), 16);
+            double tileSize = baseTileSize * (1 << 16 - tileCoords.zoom);
+            foreach (TileFormat.GoLayer layer in layers)
             {
                 GoLayerConfig layerConfig = map.FindLayerConfig(layer);
                 if (layerConfig == null) continue;
@@ -151,55 +151,55 @@ namespace GoMap.Scripts
                             GeomType = feature.GeomType,
                             Properties = feature.Properties,
                             Geometries = feature.Geometries,
-                            Mesh = PolygonMesh(feature.Geometries, renderingOptions.baseY + renderingOptions.wallHeight, layer.Extent, b, name, renderingOptions.material, renderingOptions.tag),
-                            SecondaryMesh = WallMesh(feature.Geometries, renderingOptions.baseY, renderingOptions.wallHeight, layer.Extent, b, "wall", renderingOptions.outlineOrWallMaterial, renderingOptions.tag)
+                            Mesh = PolygonMesh(feature.Geometries, renderingOptions.baseY + renderingOptions.wallHeight, layer.Extent, tileSize, name, renderingOptions.material, renderingOptions.tag),
+                            SecondaryMesh = WallMesh(feature.Geometries, renderingOptions.baseY, renderingOptions.wallHeight, layer.Extent, tileSize, "wall", renderingOptions.outlineOrWallMaterial, renderingOptions.tag)
                         };
                     }
                     else if (feature.GeomType == TileFormat.GeomType.Linestring)
                     {
-                        string name2 = Sharpen.Maps.GetOrDefault(feature.Properties, "kind", string.Empty) + "#" + feature.Id;
-                        bool flag = KindUtil.IsBridge(feature);
+                        string name = Sharpen.Maps.GetOrDefault(feature.Properties, "kind", string.Empty) + "#" + feature.Id;
+                        bool bridge = KindUtil.IsBridge(feature);
                         // Each layer value shifts the road by perLayerY. The outline is drawn half
                         // a step lower so it stays under the fill of the same layer.
-                        float y = renderingOptions.baseY + renderingOptions.perLayerY * (float)KindUtil.GetLayer(feature);
-                        float y2 = y - renderingOptions.perLayerY / 2f;
+                        float y = renderingOptions.baseY + renderingOptions.perLayerY * KindUtil.GetLayer(feature);
+                        float outlineY = y - renderingOptions.perLayerY / 2f;
                         layer.Features[j] = new GoMapLoader.MeshGoFeature() {
                             Id = feature.Id,
                             GeomType = feature.GeomType,
                             Properties = feature.Properties,
                             Geometries = feature.Geometries,
-                            Mesh = LineStringMesh(feature.Geometries, flag, 0f, renderingOptions.lineWidth, y, layer.Extent, b, name2, renderingOptions.material, renderingOptions.tag),
-                            SecondaryMesh = LineStringMesh(feature.Geometries, flag, renderingOptions.lineWidth, renderingOptions.lineWidth + renderingOptions.outlineWidth, y2, layer.Extent, b, "outline", renderingOptions.outlineOrWallMaterial, renderingOptions.tag)
+                            Mesh = LineStringMesh(feature.Geometries, bridge, 0f, renderingOptions.lineWidth, y, layer.Extent, tileSize, name, renderingOptions.material, renderingOptions.tag),
+                            SecondaryMesh = LineStringMesh(feature.Geometries, bridge, renderingOptions.lineWidth, renderingOptions.lineWidth + renderingOptions.outlineWidth, outlineY, layer.Extent, tileSize, "outline", renderingOptions.outlineOrWallMaterial, renderingOptions.tag)
                         };
                     }
                 }
             }
-            return tile;
+            return layers;
         }
 
         private static GoMapLoader.GoMesh WallMesh(List<List<Vector2>> featureGeometries, float y, float wallHeight, int layerExtent, double tileSize, string name, Material material, string tag)
         {
             if (wallHeight <= 0f)
                 return null;
-            float num = 1f / (float)layerExtent;
-            float num2 = (float)(1.0 / tileSize);
-            List<Vector3> v = new List<Vector3>();
-            List<int> list = new List<int>();
-            foreach (List<Vector2> list2 in featureGeometries)
+            float extentScale = 1f / layerExtent;
+            float heightScale = (float)(1.0 / tileSize);
+            List<Vector3> vertices = new List<Vector3>();
+            List<int> triangles = new List<int>();
+            foreach (List<Vector2> line in featureGeometries)
             {
-                List<Vector3> list3 = new List<Vector3>(list2.Count);
-                foreach (Vector2 vector in list2)
-                    list3.Add(new Vector3(vector.x * num, y * num2, ((float)layerExtent - vector.y) * num));
+                List<Vector3> points = new List<Vector3>(line.Count);
+                foreach (Vector2 point in line)
+                    points.Add(new Vector3(point.x * extentScale, y * heightScale, (layerExtent - point.y) * extentScale));
                 // Each ring becomes a separate vertical strip. Strips are not welded together, and
                 // closing a ring relies on its last point repeating the first.
-                LinestringTriangulator.TriangulateTape(v, list, list3, wallHeight * num2);
+                LinestringTriangulator.TriangulateTape(vertices, triangles, points, wallHeight * heightScale);
             }
             return new GoMapLoader.GoMesh() {
                 Name = name,
                 Material = material,
                 Tag = tag,
-                Vertices = v.ToArray(),
-                Triangles = list.ToArray()
+                Vertices = vertices.ToArray(),
+                Triangles = triangles.ToArray()
             };
         }
 
@@ -209,105 +209,104 @@ namespace GoMap.Scripts
             // not change the geometry.
             if (width <= baseWidth)
                 return null;
-            float num = 1f / (float)layerExtent;
-            float num2 = (float)(1.0 / tileSize);
-            List<Vector3> v = new List<Vector3>();
-            List<int> list = new List<int>();
-            foreach (List<Vector2> list2 in featureGeometries)
+            float extentScale = 1f / layerExtent;
+            float heightScale = (float)(1.0 / tileSize);
+            List<Vector3> vertices = new List<Vector3>();
+            List<int> triangles = new List<int>();
+            foreach (List<Vector2> line in featureGeometries)
             {
-                List<Vector3> list3 = new List<Vector3>(list2.Count);
-                foreach (Vector2 vector in list2)
-                    list3.Add(new Vector3(vector.x * num, y * num2, ((float)layerExtent - vector.y) * num));
-                LinestringTriangulator.Triangulate(v, list, list3, bridge, width * num2);
+                List<Vector3> points = new List<Vector3>(line.Count);
+                foreach (Vector2 point in line)
+                    points.Add(new Vector3(point.x * extentScale, y * heightScale, (layerExtent - point.y) * extentScale));
+                LinestringTriangulator.Triangulate(vertices, triangles, points, bridge, width * heightScale);
             }
             return new GoMapLoader.GoMesh() {
                 Name = name,
                 Material = material,
                 Tag = tag,
-                Vertices = v.ToArray(),
-                Triangles = list.ToArray()
+                Vertices = vertices.ToArray(),
+                Triangles = triangles.ToArray()
             };
         }
 
         private static GoMapLoader.GoMesh PolygonMesh(List<List<Vector2>> featureGeometries, float y, float layerExtent, double tileSize, string name, Material material, string tag)
         {
-            List<int> list = new List<int>();
-            int num = 0;
-            int num2 = 0;
-            float num3 = 1f / layerExtent;
-            float num4 = (float)(1.0 / tileSize);
-            while (num < featureGeometries.Count)
+            List<int> triangles = new List<int>();
+            int start = 0;
+            int vertexOffset = 0;
+            float extentScale = 1f / layerExtent;
+            float heightScale = (float)(1.0 / tileSize);
+            while (start < featureGeometries.Count)
             {
-                int num5 = num + 1;
+                int end = start + 1;
                 // Groups an outer ring with the holes that follow it. A ring that IsClockwise
                 // reports as clockwise counts as a hole of the current polygon, and the next ring
                 // that does not starts a new polygon. Earcut is then run once for each group.
-                while (num5 < featureGeometries.Count && GoMapLoader.IsClockwise(featureGeometries[num5]))
-                    num5++;
-                int num6 = 0;
+                while (end < featureGeometries.Count && GoMapLoader.IsClockwise(featureGeometries[end]))
+                    end++;
+                int vertexCount = 0;
                 // Earcut takes hole start offsets, counted in vertices, relative to this group.
                 // With rings of 5, 4 and 3 points the offsets are {5, 9}, and the total of 12 is
                 // not stored.
-                int[] array = new int[num5 - num - 1];
-                for (int i = num; i < num5; i++)
+                int[] holeIndices = new int[end - start - 1];
+                for (int i = start; i < end; i++)
                 {
-                    num6 += featureGeometries[i].Count;
-                    if (i - num < array.Length)
-                        array[i - num] = num6;
+                    vertexCount += featureGeometries[i].Count;
+                    if (i - start < holeIndices.Length)
+                        holeIndices[i - start] = vertexCount;
                 }
-                double[] array2 = new double[num6 * 2];
-                int num7 = 0;
-                for (int j = num; j < num5; j++)
+                double[] coords = new double[vertexCount * 2];
+                int coordIndex = 0;
+                for (int j = start; j < end; j++)
                 {
-                    foreach (Vector2 vector in featureGeometries[j])
+                    foreach (Vector2 point in featureGeometries[j])
                     {
-                        array2[num7++] = (double)vector.x;
-                        array2[num7++] = (double)vector.y;
+                        coords[coordIndex++] = point.x;
+                        coords[coordIndex++] = point.y;
                     }
                 }
-                foreach (int num8 in Earcut.earcut(array2, array, 2))
-                    list.Add(num8 + num2);
-                num2 += num6;
-                num = num5;
+                foreach (int index in Earcut.earcut(coords, holeIndices, 2))
+                    triangles.Add(index + vertexOffset);
+                vertexOffset += vertexCount;
+                start = end;
             }
-            Vector3[] array3 = new Vector3[num2];
-            int num9 = 0;
+            Vector3[] vertices = new Vector3[vertexOffset];
+            int vertexIndex = 0;
             // Vertices are emitted in the same ring order used to build the earcut input, so the
             // shifted indices line up. This loop and the grouping loop must visit the rings
             // identically.
-            foreach (List<Vector2> list2 in featureGeometries)
+            foreach (List<Vector2> ring in featureGeometries)
             {
-                foreach (Vector2 vector2 in list2)
+                foreach (Vector2 point in ring)
                 {
                     // Y is flipped as extent - y, so tile-space rows that grow downward become +Z.
                     // X and Z are scaled to 0..1 of the tile, and height is divided by the tile
                     // size so it shares that unit.
-                    Vector3 vector3 = new Vector3(vector2.x * num3, y * num4, (layerExtent - vector2.y) * num3);
-                    array3[num9++] = vector3;
+                    vertices[vertexIndex++] = new Vector3(point.x * extentScale, y * heightScale, (layerExtent - point.y) * extentScale);
                 }
             }
             return new GoMapLoader.GoMesh() {
                 Name = name,
                 Material = material,
                 Tag = tag,
-                Vertices = array3,
-                Triangles = list.ToArray()
+                Vertices = vertices,
+                Triangles = triangles.ToArray()
             };
         }
 
         public static bool IsClockwise(IList<Vector2> vertices)
         {
-            double num = 0.0;
+            double sum = 0.0;
             for (int i = 0; i < vertices.Count; i++)
             {
-                Vector2 v = vertices[i];
-                Vector2 v2 = vertices[(i + 1) % vertices.Count];
+                Vector2 point = vertices[i];
+                Vector2 next = vertices[(i + 1) % vertices.Count];
                 // This is the shoelace sum in its (x2 - x1)(y2 + y1) form. A positive result means
                 // clockwise in a y-up frame. Degenerate or empty rings give 0, which counts as not
                 // clockwise.
-                num += (double)((v2.x - v.x) * (v2.y + v.y));
+                sum += (next.x - point.x) * (next.y + point.y);
             }
-            return num > 0.0;
+            return sum > 0.0;
         }
 
         private static IEnumerator DoInThreadPool<T>(Func<T> job, Action<T, string> handler)
@@ -340,7 +339,7 @@ namespace GoMap.Scripts
                     // Completion is detected by a non-null result or an error string. If a job
                     // finishes but returns null with no exception, this loop never ends. The lock
                     // gives a memory barrier, so the main thread sees the worker's write.
-                    if ((object)result != null || exception != null)
+                    if (result != null || exception != null)
                         break;
                 }
                 yield return null;
@@ -366,9 +365,9 @@ namespace GoMap.Scripts
             {
                 // UVs are the XZ position scaled to metres. A material tiles in world units, not
                 // per tile.
-                Vector2[] array = new Vector2[Vertices.Length];
+                Vector2[] uv = new Vector2[Vertices.Length];
                 for (int i = 0; i < Vertices.Length; i++)
-                    array[i] = Vertices[i].ToXZ2() * tileSize;
+                    uv[i] = Vertices[i].ToXZ2() * tileSize;
                 GameObject gameObject = new GameObject(Name) {
                     isStatic = true
                 };
@@ -377,7 +376,7 @@ namespace GoMap.Scripts
                 gameObject.AddComponent<MeshRenderer>().sharedMaterial = Material;
                 Mesh mesh = new Mesh() {
                     vertices = Vertices,
-                    uv = array,
+                    uv = uv,
                     triangles = Triangles
                 };
                 mesh.RecalculateBounds();
@@ -402,115 +401,112 @@ namespace GoMap.Scripts
             bool isClosed = geometry[0].Equals(geometry[count]);
             // Open lines process interior joints only, one per segment after the first. Closed
             // rings process every vertex as a joint. A 2-point open line gives 0 joints and takes
-            // the num == 0 path below.
-            int num = (!isClosed) ? (count - 1) : count;
-            int num2 = isClosed ? (geometry.Count - 1) : geometry.Count;
-            int num3 = vertices.Count;
-            int num4 = vertices.Count;
-            int num5 = -1;
-            int num6 = -1;
-            for (int i = 0; i < num; i++)
+            // the jointCount == 0 path below.
+            int jointCount = (!isClosed) ? (count - 1) : count;
+            int pointCount = isClosed ? (geometry.Count - 1) : geometry.Count;
+            int nextVertex = vertices.Count;
+            int firstVertex = vertices.Count;
+            int firstEntryA = -1;
+            int firstEntryB = -1;
+            for (int i = 0; i < jointCount; i++)
             {
-                Vector3 vector = geometry[i];
-                Vector3 vector2 = geometry[(i + 1) % num2];
-                Vector3 vector3 = geometry[(i + 2) % num2];
-                Vector3 vector4 = Vector3.Cross(Vector3.down, (vector2 - vector).normalized).normalized;
-                Vector3 vector5 = Vector3.Cross(Vector3.down, (vector3 - vector2).normalized).normalized;
-                Vector3 vector6 = vector + vector4 * width;
-                Vector3 vector7 = vector - vector4 * width;
-                Vector3 vector8 = vector2 + vector4 * width;
-                Vector3 vector9 = vector2 - vector4 * width;
-                Vector3 vector10 = vector2 + vector5 * width;
-                Vector3 vector11 = vector2 - vector5 * width;
-                Vector3 vector12 = vector3 + vector5 * width;
-                Vector3 vector13 = vector3 - vector5 * width;
-                bool flag = true;
-                Vector3 vector14;
-                Vector3 vector15;
+                Vector3 p0 = geometry[i];
+                Vector3 p1 = geometry[(i + 1) % pointCount];
+                Vector3 p2 = geometry[(i + 2) % pointCount];
+                Vector3 n0 = Vector3.Cross(Vector3.down, (p1 - p0).normalized).normalized;
+                Vector3 n1 = Vector3.Cross(Vector3.down, (p2 - p1).normalized).normalized;
+                Vector3 start0Plus = p0 + n0 * width;
+                Vector3 start0Minus = p0 - n0 * width;
+                Vector3 end0Plus = p1 + n0 * width;
+                Vector3 end0Minus = p1 - n0 * width;
+                Vector3 start1Plus = p1 + n1 * width;
+                Vector3 start1Minus = p1 - n1 * width;
+                Vector3 end1Plus = p2 + n1 * width;
+                Vector3 end1Minus = p2 - n1 * width;
+                bool mitred = true;
+                Vector3 mitrePlus;
+                Vector3 mitreMinus;
                 // Both offset edges are intersected across the joint. Parallel or non-coplanar
                 // segments fall back to the segment end offsets, with no mitre.
-                if (!LineLineIntersection(out vector14, vector6, vector8 - vector6, vector10, vector12 - vector10) ||
-                    !LineLineIntersection(out vector15, vector7, vector9 - vector7, vector11, vector13 - vector11))
+                if (!LineLineIntersection(out mitrePlus, start0Plus, end0Plus - start0Plus, start1Plus, end1Plus - start1Plus) ||
+                    !LineLineIntersection(out mitreMinus, start0Minus, end0Minus - start0Minus, start1Minus, end1Minus - start1Minus))
                 {
-                    flag = false;
-                    vector14 = vector8;
-                    vector15 = vector9;
+                    mitred = false;
+                    mitrePlus = end0Plus;
+                    mitreMinus = end0Minus;
                 }
-                Vector3 vector16;
-                int item;
-                int item2;
+                int entryB;
+                int entryA;
                 // Whichever side's intersection lies closer to the segment start is the inner side
                 // of the bend. The outer side gets a bevel instead.
-                if ((vector - vector14).sqrMagnitude < (vector - vector15).sqrMagnitude)
+                if ((p0 - mitrePlus).sqrMagnitude < (p0 - mitreMinus).sqrMagnitude)
                 {
-                    if (flag)
+                    if (mitred)
                     {
-                        int num7 = LinestringTriangulator.PointOnWhichSideOfLineSegment(vector6, vector8, vector14);
-                        int num8 = LinestringTriangulator.PointOnWhichSideOfLineSegment(vector10, vector12, vector14);
+                        int side0 = LinestringTriangulator.PointOnWhichSideOfLineSegment(start0Plus, end0Plus, mitrePlus);
+                        int side1 = LinestringTriangulator.PointOnWhichSideOfLineSegment(start1Plus, end1Plus, mitrePlus);
                         // Side code 0 means the intersection lies inside that segment. When it
                         // overshoots one or both offset segments, the mitre point is clamped to an
                         // end point or their midpoint, to avoid spikes on sharp turns.
-                        if (num7 != 0 && num8 == 0)
+                        if (side0 != 0 && side1 == 0)
                         {
-                            vector14 = vector10;
+                            mitrePlus = start1Plus;
                         }
-                        else if (num7 == 0 && num8 != 0)
+                        else if (side0 == 0 && side1 != 0)
                         {
-                            vector14 = vector8;
+                            mitrePlus = end0Plus;
                         }
-                        else if (num7 != 0 && num8 != 0)
+                        else if (side0 != 0 && side1 != 0)
                         {
-                            vector14 = (vector10 + vector8) / 2f;
+                            mitrePlus = (start1Plus + end0Plus) / 2f;
                         }
                     }
-                    Vector3 item3 = vector2 + (vector15 - vector2).normalized * width;
-                    // Each joint adds exactly 4 vertices. The index math num4 + (i-1)*4 + 2 and +
-                    // 3 later depends on this fixed stride and on this slot order.
-                    vertices.Insert(num3++, item3);
-                    vertices.Insert(num3++, vector9);
-                    vertices.Insert(num3++, vector14);
-                    vertices.Insert(num3++, vector11);
+                    Vector3 bevel = p1 + (mitreMinus - p1).normalized * width;
+                    // Each joint adds exactly 4 vertices. The index math firstVertex + (i-1)*4 + 2
+                    // and + 3 later depends on this fixed stride and on this slot order.
+                    vertices.Insert(nextVertex++, bevel);
+                    vertices.Insert(nextVertex++, end0Minus);
+                    vertices.Insert(nextVertex++, mitrePlus);
+                    vertices.Insert(nextVertex++, start1Minus);
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        num3 - 4,
-                        item = (num3 - 3),
-                        item2 = (num3 - 2),
-                        num3 - 1
+                        nextVertex - 4,
+                        entryB = (nextVertex - 3),
+                        entryA = (nextVertex - 2),
+                        nextVertex - 1
                     });
-                    vector16 = item3;
                 }
                 else
                 {
-                    if (flag)
+                    if (mitred)
                     {
-                        int num9 = LinestringTriangulator.PointOnWhichSideOfLineSegment(vector7, vector9, vector15);
-                        int num10 = LinestringTriangulator.PointOnWhichSideOfLineSegment(vector11, vector13, vector15);
-                        if (num9 != 0 && num10 == 0)
+                        int side0 = LinestringTriangulator.PointOnWhichSideOfLineSegment(start0Minus, end0Minus, mitreMinus);
+                        int side1 = LinestringTriangulator.PointOnWhichSideOfLineSegment(start1Minus, end1Minus, mitreMinus);
+                        if (side0 != 0 && side1 == 0)
                         {
-                            vector15 = vector11;
+                            mitreMinus = start1Minus;
                         }
-                        else if (num9 == 0 && num10 != 0)
+                        else if (side0 == 0 && side1 != 0)
                         {
-                            vector15 = vector9;
+                            mitreMinus = end0Minus;
                         }
-                        else if (num9 != 0 && num10 != 0)
+                        else if (side0 != 0 && side1 != 0)
                         {
-                            vector15 = (vector11 + vector9) / 2f;
+                            mitreMinus = (start1Minus + end0Minus) / 2f;
                         }
                     }
-                    Vector3 item4 = vector2 + (vector14 - vector2).normalized * width;
-                    vertices.Insert(num3++, vector8);
-                    vertices.Insert(num3++, item4);
-                    vertices.Insert(num3++, vector10);
-                    vertices.Insert(num3++, vector15);
+                    Vector3 bevel = p1 + (mitrePlus - p1).normalized * width;
+                    vertices.Insert(nextVertex++, end0Plus);
+                    vertices.Insert(nextVertex++, bevel);
+                    vertices.Insert(nextVertex++, start1Plus);
+                    vertices.Insert(nextVertex++, mitreMinus);
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        item2 = num3 - 4,
-                        num3 - 3,
-                        num3 - 2,
-                        item = (num3 - 1)
+                        entryA = nextVertex - 4,
+                        nextVertex - 3,
+                        nextVertex - 2,
+                        entryB = (nextVertex - 1)
                     });
-                    vector16 = item4;
                 }
                 if (i != 0)
                 {
@@ -518,144 +514,144 @@ namespace GoMap.Scripts
                     // entry pair, which forms the segment quad between them.
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        num4 + (i - 1) * 4 + 3,
-                        num4 + (i - 1) * 4 + 2,
-                        item2,
-                        item
+                        firstVertex + (i - 1) * 4 + 3,
+                        firstVertex + (i - 1) * 4 + 2,
+                        entryA,
+                        entryB
                     });
                 }
                 else
                 {
                     // The first joint's entry pair is kept so the closing quad, or the start cap
                     // for open lines, can attach to it.
-                    num5 = item2;
-                    num6 = item;
+                    firstEntryA = entryA;
+                    firstEntryB = entryB;
                 }
             }
             if (isClosed)
             {
                 LinestringTriangulator.addConvexPoly(triangles, new int[]
                 {
-                    num4 + (count - 1) * 4 + 3,
-                    num4 + (count - 1) * 4 + 2,
-                    num5,
-                    num6
+                    firstVertex + (count - 1) * 4 + 3,
+                    firstVertex + (count - 1) * 4 + 2,
+                    firstEntryA,
+                    firstEntryB
                 });
             }
             if (!isClosed)
             {
-                if (num == 0)
+                if (jointCount == 0)
                 {
-                    Vector3 vector17 = geometry[0];
-                    Vector3 vector18 = geometry[1];
-                    Vector3 vector19 = Vector3.Cross(Vector3.down, (vector18 - vector17).normalized).normalized;
-                    vertices.Insert(num3++, vector17 + vector19 * width);
-                    vertices.Insert(num3++, vector17 - vector19 * width);
-                    vertices.Insert(num3++, vector18 + vector19 * width);
-                    vertices.Insert(num3++, vector18 - vector19 * width);
-                    int item7 = num3 - 2;
-                    int item8 = num3 - 1;
+                    Vector3 start = geometry[0];
+                    Vector3 end = geometry[1];
+                    Vector3 normal = Vector3.Cross(Vector3.down, (end - start).normalized).normalized;
+                    vertices.Insert(nextVertex++, start + normal * width);
+                    vertices.Insert(nextVertex++, start - normal * width);
+                    vertices.Insert(nextVertex++, end + normal * width);
+                    vertices.Insert(nextVertex++, end - normal * width);
+                    int endPlus = nextVertex - 2;
+                    int endMinus = nextVertex - 1;
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        num3 - 3,
-                        num3 - 4,
-                        num3 - 2,
-                        num3 - 1
+                        nextVertex - 3,
+                        nextVertex - 4,
+                        nextVertex - 2,
+                        nextVertex - 1
                     });
                     // Non-bridge ends get round caps: a fan of 7 points rotated in 22.5° steps,
                     // covering 157.5°, between the two side vertices. Bridges keep square ends.
                     if (!bridge)
                     {
-                        Vector3 vector20 = -vector19 * width;
-                        List<int> list = new List<int>(9)
+                        Vector3 offset = -normal * width;
+                        List<int> startCap = new List<int>(9)
                         {
-                            num3 - 4,
-                            num3 - 3
+                            nextVertex - 4,
+                            nextVertex - 3
                         };
                         for (int j = 0; j < 7; j++)
                         {
-                            vector20 = LinestringTriangulator.BoundaryRotation * vector20;
-                            list.Add(num3);
-                            vertices.Insert(num3++, vector17 + vector20);
+                            offset = LinestringTriangulator.BoundaryRotation * offset;
+                            startCap.Add(nextVertex);
+                            vertices.Insert(nextVertex++, start + offset);
                         }
-                        LinestringTriangulator.addConvexPoly(triangles, list);
-                        vector20 = vector19 * width;
-                        List<int> list2 = new List<int>(9)
+                        LinestringTriangulator.addConvexPoly(triangles, startCap);
+                        offset = normal * width;
+                        List<int> endCap = new List<int>(9)
                         {
-                            item8,
-                            item7
+                            endMinus,
+                            endPlus
                         };
                         for (int k = 0; k < 7; k++)
                         {
-                            vector20 = LinestringTriangulator.BoundaryRotation * vector20;
-                            list2.Add(num3);
-                            vertices.Insert(num3++, vector18 + vector20);
+                            offset = LinestringTriangulator.BoundaryRotation * offset;
+                            endCap.Add(nextVertex);
+                            vertices.Insert(nextVertex++, end + offset);
                         }
-                        LinestringTriangulator.addConvexPoly(triangles, list2);
+                        LinestringTriangulator.addConvexPoly(triangles, endCap);
                     }
                 }
                 else
                 {
-                    Vector3 vector21 = geometry[0];
-                    Vector3 vector22 = geometry[1];
-                    Vector3 vector23 = Vector3.Cross(Vector3.down, (vector22 - vector21).normalized).normalized;
-                    vertices.Insert(num3++, vector21 + vector23 * width);
-                    vertices.Insert(num3++, vector21 - vector23 * width);
-                    int item7 = num3 - 2;
-                    int item8 = num3 - 1;
+                    Vector3 start = geometry[0];
+                    Vector3 second = geometry[1];
+                    Vector3 startNormal = Vector3.Cross(Vector3.down, (second - start).normalized).normalized;
+                    vertices.Insert(nextVertex++, start + startNormal * width);
+                    vertices.Insert(nextVertex++, start - startNormal * width);
+                    int startPlus = nextVertex - 2;
+                    int startMinus = nextVertex - 1;
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        num3 - 1,
-                        num3 - 2,
-                        num5,
-                        num6
+                        nextVertex - 1,
+                        nextVertex - 2,
+                        firstEntryA,
+                        firstEntryB
                     });
-                    Vector3 vector24 = geometry[geometry.Count - 2];
-                    Vector3 vector25 = geometry[geometry.Count - 1];
-                    Vector3 vector26 = Vector3.Cross(Vector3.down, (vector25 - vector24).normalized).normalized;
+                    Vector3 beforeLast = geometry[geometry.Count - 2];
+                    Vector3 last = geometry[geometry.Count - 1];
+                    Vector3 endNormal = Vector3.Cross(Vector3.down, (last - beforeLast).normalized).normalized;
                     // These are the exit pair (slots 2 and 3) of the last joint, count-2 of
-                    // count-1, with num4 as base.
-                    int item5 = num4 + (count - 2) * 4 + 2;
-                    int item6 = num4 + (count - 2) * 4 + 3;
-                    vertices.Insert(num3++, vector25 + vector26 * width);
-                    vertices.Insert(num3++, vector25 - vector26 * width);
-                    int item9 = num3 - 2;
-                    int item10 = num3 - 1;
+                    // count-1, with firstVertex as base.
+                    int lastExitA = firstVertex + (count - 2) * 4 + 2;
+                    int lastExitB = firstVertex + (count - 2) * 4 + 3;
+                    vertices.Insert(nextVertex++, last + endNormal * width);
+                    vertices.Insert(nextVertex++, last - endNormal * width);
+                    int endPlus = nextVertex - 2;
+                    int endMinus = nextVertex - 1;
                     LinestringTriangulator.addConvexPoly(triangles, new int[]
                     {
-                        item6,
-                        item5,
-                        num3 - 2,
-                        num3 - 1
+                        lastExitB,
+                        lastExitA,
+                        nextVertex - 2,
+                        nextVertex - 1
                     });
                     if (!bridge)
                     {
-                        Vector3 vector27 = -vector23 * width;
-                        List<int> list3 = new List<int>(9)
+                        Vector3 offset = -startNormal * width;
+                        List<int> startCap = new List<int>(9)
                         {
-                            item7,
-                            item8
+                            startPlus,
+                            startMinus
                         };
                         for (int l = 0; l < 7; l++)
                         {
-                            vector27 = LinestringTriangulator.BoundaryRotation * vector27;
-                            list3.Add(num3);
-                            vertices.Insert(num3++, vector21 + vector27);
+                            offset = LinestringTriangulator.BoundaryRotation * offset;
+                            startCap.Add(nextVertex);
+                            vertices.Insert(nextVertex++, start + offset);
                         }
-                        LinestringTriangulator.addConvexPoly(triangles, list3);
-                        vector27 = vector26 * width;
-                        List<int> list4 = new List<int>(9)
+                        LinestringTriangulator.addConvexPoly(triangles, startCap);
+                        offset = endNormal * width;
+                        List<int> endCap = new List<int>(9)
                         {
-                            item10,
-                            item9
+                            endMinus,
+                            endPlus
                         };
                         for (int m = 0; m < 7; m++)
                         {
-                            vector27 = LinestringTriangulator.BoundaryRotation * vector27;
-                            list4.Add(num3);
-                            vertices.Insert(num3++, vector25 + vector27);
+                            offset = LinestringTriangulator.BoundaryRotation * offset;
+                            endCap.Add(nextVertex);
+                            vertices.Insert(nextVertex++, last + offset);
                         }
-                        LinestringTriangulator.addConvexPoly(triangles, list4);
+                        LinestringTriangulator.addConvexPoly(triangles, endCap);
                     }
                 }
             }
@@ -685,14 +681,14 @@ namespace GoMap.Scripts
         {
             Vector3 rhs = linePoint2 - linePoint1;
             Vector3 lhs = Vector3.Cross(lineVec1, lineVec2);
-            Vector3 vector = Vector3.Cross(rhs, lineVec2);
-            float num = Vector3.Dot(rhs, lhs);
-            if (Mathf.Abs(num) < 1E-07f && lhs.sqrMagnitude > 1E-07f)
+            Vector3 crossLine2 = Vector3.Cross(rhs, lineVec2);
+            float planarFactor = Vector3.Dot(rhs, lhs);
+            if (Mathf.Abs(planarFactor) < 1E-07f && lhs.sqrMagnitude > 1E-07f)
             {
-                // This is only valid when the lines are coplanar (num near 0) and not parallel
-                // (cross product non-zero). The result is the point on line 1 that it reaches at
-                // parameter d.
-                float d = Vector3.Dot(vector, lhs) / lhs.sqrMagnitude;
+                // This is only valid when the lines are coplanar (planarFactor near 0) and not
+                // parallel (cross product non-zero). The result is the point on line 1 that it
+                // reaches at parameter d.
+                float d = Vector3.Dot(crossLine2, lhs) / lhs.sqrMagnitude;
                 intersection = linePoint1 + lineVec1 * d;
                 return true;
             }
@@ -704,10 +700,10 @@ namespace GoMap.Scripts
         {
             Vector3 lhs = linePoint2 - linePoint1;
             Vector3 rhs = point - linePoint1;
-            float num = Vector3.Dot(rhs, lhs);
+            float dot = Vector3.Dot(rhs, lhs);
             // Returns 0 when the point lies between the segment ends. It returns 1 when it is
             // behind the start, and 2 when it is past the end.
-            if (num > 0f)
+            if (dot > 0f)
             {
                 if (rhs.magnitude <= lhs.magnitude)
                 {
@@ -727,24 +723,24 @@ namespace GoMap.Scripts
             }
             // Two vertices are added per point, one at the base and one lifted by height.
             // Consecutive pairs form quads, with no reuse across calls.
-            int num = vertices.Count;
-            vertices.Insert(num++, geometry[0]);
-            vertices.Insert(num++, geometry[0] + new Vector3(0f, height, 0f));
-            int num2 = num - 2;
-            int idx = num - 1;
+            int nextVertex = vertices.Count;
+            vertices.Insert(nextVertex++, geometry[0]);
+            vertices.Insert(nextVertex++, geometry[0] + new Vector3(0f, height, 0f));
+            int prevBase = nextVertex - 2;
+            int prevTop = nextVertex - 1;
             for (int i = 1; i < geometry.Count; i++)
             {
-                vertices.Insert(num++, geometry[i]);
-                vertices.Insert(num++, geometry[i] + new Vector3(0f, height, 0f));
+                vertices.Insert(nextVertex++, geometry[i]);
+                vertices.Insert(nextVertex++, geometry[i] + new Vector3(0f, height, 0f));
                 LinestringTriangulator.addConvexPoly(triangles, new int[]
                 {
-                    idx,
-                    num2,
-                    num - 2,
-                    num - 1
+                    prevTop,
+                    prevBase,
+                    nextVertex - 2,
+                    nextVertex - 1
                 });
-                num2 = num - 2;
-                idx = num - 1;
+                prevBase = nextVertex - 2;
+                prevTop = nextVertex - 1;
             }
         }
 
