@@ -75,21 +75,20 @@ public class FUUIDUtils
 
     private static string _intToHex(int i)
     {
-        int d = i | 0;
         string str = string.Empty;
         // Bytes are taken high first. _digitToHex masks to 8 bits, so sign extension of negative
         // values drops out; -1 gives ffffffff.
-        str += _digitToHex(d >> 24);
-        str += _digitToHex(d >> 16);
-        str += _digitToHex(d >> 8);
-        str += _digitToHex(d);
+        str += _digitToHex(i >> 24);
+        str += _digitToHex(i >> 16);
+        str += _digitToHex(i >> 8);
+        str += _digitToHex(i);
         return str;
     }
 
     private static string _digitToHex(int d)
     {
         // Pads to exactly two digits, so 10 gives "0a".
-        string str2 = "00" + Convert.ToString(d & 0xff, 16);
-        return str2.Substring(str2.Length - 2);
+        string padded = "00" + Convert.ToString(d & 0xff, 16);
+        return padded.Substring(padded.Length - 2);
     }
 }

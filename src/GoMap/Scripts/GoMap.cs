@@ -214,24 +214,24 @@ namespace GoMap.Scripts
         {
             // Tile x scaled to BaseZoom. Coarser tiles shift left, so one tile at zoom BaseZoom-2
             // spans 4 base columns.
-            int tileZ16 = t.x << (Tile.BaseZoom - t.zoom);
+            int tileX16 = t.x << (Tile.BaseZoom - t.zoom);
             //considering universe looping 0-1x65536
-            if (tileZ16 < baseX16 && (baseX16 - tileZ16) > (256 << 7))
+            if (tileX16 < baseX16 && (baseX16 - tileX16) > (256 << 7))
             {
-                tileZ16 += 256 << 8;
+                tileX16 += 256 << 8;
             }
-            else if (tileZ16 > baseX16 && (tileZ16 - baseX16) > (256 << 7))
+            else if (tileX16 > baseX16 && (tileX16 - baseX16) > (256 << 7))
             {
-                tileZ16 -= 256 << 8;
+                tileX16 -= 256 << 8;
             }
             
             // Tile y grows southward, so z is the center row minus the tile's top row minus its
             // height in base rows. This puts the tile's south edge at its origin.
-            int tileX16 = t.y << (Tile.BaseZoom - t.zoom);            
+            int tileY16 = t.y << (Tile.BaseZoom - t.zoom);            
             return new Vector3(
-                (float) ((tileZ16 - baseX16) * tileSize16),
+                (float) ((tileX16 - baseX16) * tileSize16),
                 0, //0 vertically
-                (float) ((baseY16 - tileX16 - (1 << (Tile.BaseZoom - t.zoom))) * tileSize16)
+                (float) ((baseY16 - tileY16 - (1 << (Tile.BaseZoom - t.zoom))) * tileSize16)
             );
         }
 

@@ -43,24 +43,18 @@ namespace net.dalnotro.ssg.util
 			}
 			InterpolatorEntry<K, V> entry = (InterpolatorEntry<K, V>)o;
 			// A null key or value equals only null, and hashes to 0.
-			object __object = key;
-			if (!Equals(__object, entry.key))
+			if (!Equals(key, entry.key))
 			{
 				return false;
 			}
-			object __object0 = value;
-			return Equals(__object0, entry.value);
+			return Equals(value, entry.value);
 		}
 
 		public override int GetHashCode()
 		{
-			int result;
-			object __object = key;
-			result = __object == null ? 0 : __object.GetHashCode();
+			int result = key == null ? 0 : key.GetHashCode();
 			// Hash is 31 times the key hash plus the value hash.
-			int __result = 31 * result;
-			object __object0 = value;
-			result = __result + (__object0 == null ? 0 : __object0.GetHashCode());
+			result = 31 * result + (value == null ? 0 : value.GetHashCode());
 			return result;
 		}
 

@@ -76,22 +76,22 @@ namespace net.dalnotro.ssg.game.util {
 
             // Step count is chosen so consecutive candidates lie about one unitRadius apart along
             // the circle: range 1000, radius 100 gives 62 steps.
-            var count30 = (int) (attackRange * System.Math.PI * 2 / unitRadius);
-            var angle30 = 2 * System.Math.PI / count30;
-            var cos30 = System.Math.Cos(angle30);
-            var sin30 = System.Math.Sin(angle30);
+            var stepCount = (int) (attackRange * System.Math.PI * 2 / unitRadius);
+            var stepAngle = 2 * System.Math.PI / stepCount;
+            var stepCos = System.Math.Cos(stepAngle);
+            var stepSin = System.Math.Sin(stepAngle);
             // Each direction visits at most a quarter circle, so the two together cover the half
             // circle facing the unit.
-            var counterclockwise = count30 / 4;
+            var counterclockwise = stepCount / 4;
             var targetCounterclockwiseDxF = targetDxF;
             var targetCounterclockwiseDyF = targetDyF;
-            var clockwise = count30 / 4;
+            var clockwise = stepCount / 4;
             var targetClockwiseDxF = targetDxF;
             var targetClockwiseDyF = targetDyF;
             while (counterclockwise > 0 || clockwise > 0) {
                 if (counterclockwise > 0) {
-                    var nextTargetCounterclockwiseDx = targetCounterclockwiseDxF * cos30 + sin30 * targetCounterclockwiseDyF;
-                    var nextTargetCounterclockwiseDy = targetCounterclockwiseDyF * cos30 - sin30 * targetCounterclockwiseDxF;
+                    var nextTargetCounterclockwiseDx = targetCounterclockwiseDxF * stepCos + stepSin * targetCounterclockwiseDyF;
+                    var nextTargetCounterclockwiseDy = targetCounterclockwiseDyF * stepCos - stepSin * targetCounterclockwiseDxF;
                     targetCounterclockwiseDxF = nextTargetCounterclockwiseDx;
                     targetCounterclockwiseDyF = nextTargetCounterclockwiseDy;
                     x = target.x + (int) (nextTargetCounterclockwiseDx);
@@ -117,8 +117,8 @@ namespace net.dalnotro.ssg.game.util {
                     }
                 }
                 if (clockwise > 0) {
-                    var nextTargetClockwiseDx = targetClockwiseDxF * cos30 - sin30 * targetClockwiseDyF;
-                    var nextTargetClockwiseDy = targetClockwiseDyF * cos30 + sin30 * targetClockwiseDxF;
+                    var nextTargetClockwiseDx = targetClockwiseDxF * stepCos - stepSin * targetClockwiseDyF;
+                    var nextTargetClockwiseDy = targetClockwiseDyF * stepCos + stepSin * targetClockwiseDxF;
                     targetClockwiseDxF = nextTargetClockwiseDx;
                     targetClockwiseDyF = nextTargetClockwiseDy;
                     x = target.x + (int) (nextTargetClockwiseDx);

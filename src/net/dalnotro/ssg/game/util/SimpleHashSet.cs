@@ -17,7 +17,7 @@ namespace net.dalnotro.ssg.game.util
 		private const int MAXIMUM_CAPACITY = 1 << 29;
 		private readonly Grids.HashProvider<T> hashProvider;
 		private object[] table;
-		private int @__size;
+		private int count;
 
 		public SimpleHashSet(Grids.HashProvider<T> hashProvider, int expectedMaxSize)
 		{
@@ -27,12 +27,12 @@ namespace net.dalnotro.ssg.game.util
 
 		public int size()
 		{
-			return @__size;
+			return count;
 		}
 
 		public bool isEmpty()
 		{
-			return @__size == 0;
+			return count == 0;
 		}
 
 		public bool contains(T key)
@@ -56,7 +56,7 @@ namespace net.dalnotro.ssg.game.util
 					}
 					i = nextRotatingIndex(i, len);
 				}
-				int newSize = @__size + 1;
+				int newSize = count + 1;
 				// Grows once the count times three exceeds the length, keeping the table no more
 				// than one third full; after a resize the probe restarts on the new table.
 				if (newSize + (newSize << 1) > len && resize(len))
@@ -64,7 +64,7 @@ namespace net.dalnotro.ssg.game.util
 					continue;
 				}
 				tab[i] = key;
-				@__size = newSize;
+				count = newSize;
 				return true;
 			}
 		}
@@ -78,7 +78,7 @@ namespace net.dalnotro.ssg.game.util
 			// the size cap.
 			if (oldLength == (1 << 30))
 			{
-				if (@__size == (1 << 29) - 1)
+				if (count == (1 << 29) - 1)
 				{
 					throw new InvalidOperationException("At max capacity");
 				}
@@ -121,7 +121,7 @@ namespace net.dalnotro.ssg.game.util
 		public void clear()
 		{
 			Arrays.Fill<object>(table, null);
-			@__size = 0;
+			count = 0;
 		}
 
 		/// <summary>
@@ -200,7 +200,7 @@ namespace net.dalnotro.ssg.game.util
 			object[] tab = table;
 			int len = tab.Length;
 			object item;
-			@__size--;
+			count--;
 			tab[index] = null;
 			int i = nextRotatingIndex(index, len);
 			while ((item = tab[i]) != null)

@@ -11,7 +11,7 @@ namespace net.dalnotro.ssg.game.util
 		where E : SimpleIndexedHeap.IndexedComparable<E>
 	{
 		private SimpleIndexedHeap.IndexedComparable<E>[] heap;
-		private int @__size;
+		private int count;
 
 		public SimpleIndexedHeap()
 			: this(11)
@@ -42,11 +42,11 @@ namespace net.dalnotro.ssg.game.util
 
 		public void add(E e)
 		{
-			if (@__size >= heap.Length)
+			if (count >= heap.Length)
 			{
 				grow();
 			}
-			int i = @__size++;
+			int i = count++;
 			if (i == 0)
 			{
 				set(0, e);
@@ -59,29 +59,29 @@ namespace net.dalnotro.ssg.game.util
 
 		public int size()
 		{
-			return @__size;
+			return count;
 		}
 
 		public void clear()
 		{
-			for (int i = 0; i < @__size; i++)
+			for (int i = 0; i < count; i++)
 			{
 				heap[i].setIndex(-1);
 			}
-			Arrays.Fill(heap, 0, @__size, null);
-			@__size = 0;
+			Arrays.Fill(heap, 0, count, null);
+			count = 0;
 		}
 
 		public E poll()
 		{
-			if (@__size == 0)
+			if (count == 0)
 			{
 				// Returns default (null for reference types) when empty.
 				return default(E);
 			}
-			@__size--;
+			count--;
 			E result = get(0);
-			int s = @__size;
+			int s = count;
 			E x = get(s);
 			// Clears the vacated last slot before the last element is sifted down from the root.
 			heap[s] = null;
@@ -111,13 +111,13 @@ namespace net.dalnotro.ssg.game.util
 
 		private void siftDown(int k, E key)
 		{
-			int half = (int)(((uint)@__size) >> 1);
+			int half = (int)(((uint)count) >> 1);
 			while (k < half)
 			{
 				int child = (k << 1) + 1;
 				E e = get(child);
 				int right = child + 1;
-				if (right < @__size && e.CompareTo(get(right)) > 0)
+				if (right < count && e.CompareTo(get(right)) > 0)
 				{
 					e = get(child = right);
 				}
@@ -150,7 +150,7 @@ namespace net.dalnotro.ssg.game.util
 		/// </summary>
 		public void heapifyAll()
 		{
-			for (int i = (int)(((uint)@__size) >> 1) - 1; i >= 0; i--)
+			for (int i = (int)(((uint)count) >> 1) - 1; i >= 0; i--)
 			{
 				siftDown(i, get(i));
 			}
