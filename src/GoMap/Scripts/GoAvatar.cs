@@ -98,14 +98,14 @@ namespace GoMap.Scripts
             if (!_lastLatLon.latitude.Equals(CurrentLatLon.latitude) ||
                 !_lastLatLon.longitude.Equals(CurrentLatLon.longitude))
             {
-                var tileYWorld = LatLon.tileY(MapFeaturesController.Map.WorldCenter.latitude, 16);
+                var tileYWorld = LatLon.tileY(MapFeaturesController.Map.WorldCenter.latitude, Tile.BaseZoom);
                 var yReal = (int) System.Math.Floor(tileYWorld);
 
                 var zoom = Tile.calcZoomNoDie(yReal);
 
                 // A tile at this zoom spans 2^(16 - zoom) zoom-16 tiles; at zoom 14 the zoom-16
                 // tile size is multiplied by 4. The size is taken at the world-center latitude.
-                var sizeMeters = (float) (Tile.sizeMeters(tileYWorld, 16) * (1 << (16 - zoom)));
+                var sizeMeters = (float) (Tile.sizeMeters(tileYWorld, Tile.BaseZoom) * (1 << (Tile.BaseZoom - zoom)));
 
                     // Recorded before the support check, so an unsupported coordinate is not tried
                     // again until CurrentLatLon changes.
@@ -147,17 +147,17 @@ namespace GoMap.Scripts
         {
             if (!_lastPosition.Equals(transform.position))
             {
-                var tileY = LatLon.tileY(MapFeaturesController.Map.WorldCenter.latitude, 16);
+                var tileY = LatLon.tileY(MapFeaturesController.Map.WorldCenter.latitude, Tile.BaseZoom);
 
-                var sizeMeters = (float) Tile.sizeMeters(tileY, 16);
+                var sizeMeters = (float) Tile.sizeMeters(tileY, Tile.BaseZoom);
 
-                var longitude = LatLon.tileX(MapFeaturesController.Map.WorldCenter.longitude, 16) +
+                var longitude = LatLon.tileX(MapFeaturesController.Map.WorldCenter.longitude, Tile.BaseZoom) +
                                 transform.position.x / (double) sizeMeters;
 
                 var latitude = tileY - transform.position.z / (double) sizeMeters;
 
-                _lastLatLon.latitude = CurrentLatLon.latitude = LatLon.latitudeOfTileY(latitude, 16);
-                _lastLatLon.longitude = CurrentLatLon.longitude = LatLon.longitudeOfTileX(longitude, 16);
+                _lastLatLon.latitude = CurrentLatLon.latitude = LatLon.latitudeOfTileY(latitude, Tile.BaseZoom);
+                _lastLatLon.longitude = CurrentLatLon.longitude = LatLon.longitudeOfTileX(longitude, Tile.BaseZoom);
                 _lastPosition = transform.position;
 
                 return true;

@@ -129,8 +129,8 @@ namespace GoMap.Scripts
             // The metre size of a zoom-16 tile at the map centre's latitude is scaled by 2^(16 -
             // zoom). For a zoom-14 tile that gives baseTileSize*4. A zoom above 16 makes the
             // shift count negative, and C# masks the shift count.
-            double baseTileSize = Tile.sizeMeters(LatLon.tileY(map.WorldCenter.latitude, 16), 16);
-            double tileSize = baseTileSize * (1 << 16 - tileCoords.zoom);
+            double baseTileSize = Tile.sizeMeters(LatLon.tileY(map.WorldCenter.latitude, Tile.BaseZoom), Tile.BaseZoom);
+            double tileSize = baseTileSize * (1 << Tile.BaseZoom - tileCoords.zoom);
             foreach (TileFormat.GoLayer layer in layers)
             {
                 GoLayerConfig layerConfig = map.FindLayerConfig(layer);

@@ -46,7 +46,7 @@ namespace net.dalnotro.ssg.game.coordinates
 
         public static int toPathFindingMillis(int v)
         {
-            return (int)(v * 1.4142135f);
+            return (int)(v * (float)MILLIS_TO_PATH_MILLIS);
         }
     }
 }

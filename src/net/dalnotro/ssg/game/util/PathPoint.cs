@@ -10,8 +10,8 @@ namespace net.dalnotro.ssg.game.util
 		public PathPoint(PathFindingXY xy, PathAction action)
 		{
 			// Converts path cell to milli-cell units: cell (2, 1) becomes (150, 50).
-			this.x = (xy.x + xy.y) * 50;
-			this.y = (xy.x - xy.y) * 50;
+			this.x = (xy.x + xy.y) * MilliCellXY.COORDINATE_PRECISION_HALF;
+			this.y = (xy.x - xy.y) * MilliCellXY.COORDINATE_PRECISION_HALF;
 			this.action = action;
 		}
 

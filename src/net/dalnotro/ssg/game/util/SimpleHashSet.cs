@@ -78,7 +78,7 @@ namespace net.dalnotro.ssg.game.util
 			// the size cap.
 			if (oldLength == (1 << 30))
 			{
-				if (count == (1 << 29) - 1)
+				if (count == MAXIMUM_CAPACITY - 1)
 				{
 					throw new InvalidOperationException("At max capacity");
 				}
