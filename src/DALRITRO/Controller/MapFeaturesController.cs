@@ -193,9 +193,9 @@ namespace DALRITRO.Controller
                     {
                         MapUsersAgregation mapUsersAgregation = (MapUsersAgregation) mapUser;
                         ICollection<string> usersIdsAgr = mapUsersAgregation.GetUsersIds();
-                        foreach (string userIdGgr in usersIdsAgr)
+                        foreach (string userIdAgr in usersIdsAgr)
                         {
-                            mapUsers.Remove(userIdGgr);
+                            mapUsers.Remove(userIdAgr);
                         }
                     }
                     else
@@ -365,9 +365,9 @@ namespace DALRITRO.Controller
                         {
                             MapUsersAgregation agregation = (MapUsersAgregation) mapObject;
                             agregation.RemoveFromMap(this);
-                            foreach (string userIds in agregation.GetUsersIds())
+                            foreach (string userIdAgr in agregation.GetUsersIds())
                             {
-                                mapUsers.Remove(userIds);
+                                mapUsers.Remove(userIdAgr);
                             }
                         }
                         else

@@ -38,7 +38,7 @@ namespace net.dalnotro.ssg.game.coordinates
         /// </summary>
         public override bool Equals(object o)
         {
-            if ((object)this == o)
+            if (this == o)
             {
                 return true;
             }
