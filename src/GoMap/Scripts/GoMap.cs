@@ -114,9 +114,9 @@ namespace GoMap.Scripts
         private void CreateObjects(HashSet<Tile> mustHave, bool initialLoad)
         {
             Log.Info("GoMapLoader: have to load {0} tiles", mustHave.Count);
-            double lonMeter = LatLon.tileX(WorldCenter.longitude, Tile.BaseZoom);
-            double latMeter = LatLon.tileY(WorldCenter.latitude, Tile.BaseZoom);
-            double tileSizeBase = Tile.sizeMeters(latMeter, Tile.BaseZoom);
+            double centerTileX = LatLon.tileX(WorldCenter.longitude, Tile.BaseZoom);
+            double centerTileY = LatLon.tileY(WorldCenter.latitude, Tile.BaseZoom);
+            double tileSizeBase = Tile.sizeMeters(centerTileY, Tile.BaseZoom);
             
             foreach (var tile in mustHave)
             {
@@ -126,7 +126,7 @@ namespace GoMap.Scripts
                 {
                     isStatic = true
                 };
-                tileObj.transform.position = TilePostiton(tile, lonMeter, latMeter, tileSizeBase);
+                tileObj.transform.position = TilePosition(tile, centerTileX, centerTileY, tileSizeBase);
                 // Tile objects use a unit mesh space, so scale equals the tile's edge in meters.
                 tileObj.transform.localScale = Vector3.one * ((float) (tileSizeBase * (1 << Tile.BaseZoom - tile.zoom)));
                 gameObject.AddChild(tileObj, false);
@@ -179,7 +179,7 @@ namespace GoMap.Scripts
 
                 if (t != null)
                 {
-                    child.localPosition = TilePostiton(t, tileX, tileY, tileSize);
+                    child.localPosition = TilePosition(t, tileX, tileY, tileSize);
                     child.localScale = Vector3.one * ((float) (tileSize * (1 << Tile.BaseZoom - t.zoom)));
                 }
             }
@@ -210,7 +210,7 @@ namespace GoMap.Scripts
             );
         }
 
-        private static Vector3 TilePostiton(Tile t, double baseX16, double baseY16, double tileSize16)
+        private static Vector3 TilePosition(Tile t, double baseX16, double baseY16, double tileSize16)
         {
             // Tile x scaled to BaseZoom. Coarser tiles shift left, so one tile at zoom BaseZoom-2
             // spans 4 base columns.

@@ -38,7 +38,7 @@ namespace GoMap.Scripts
                         // Runs on a pool thread. A cached file that fails to decompress, parse or
                         // mesh is deleted, so the next load fetches it again. The exception still
                         // surfaces to the handler as an error string.
-                        List<TileFormat.GoLayer> layers = TileFormat.ParseTile(Decompreess(File.ReadAllBytes(filePath)));
+                        List<TileFormat.GoLayer> layers = TileFormat.ParseTile(Decompress(File.ReadAllBytes(filePath)));
                         return BuildMeshes(map, tile, layers);
                     }
                     catch (Exception)
@@ -79,7 +79,7 @@ namespace GoMap.Scripts
                 }
                 job = delegate ()
                 {
-                    byte[] bytes = Decompreess(data);
+                    byte[] bytes = Decompress(data);
                     List<TileFormat.GoLayer> meshes = BuildMeshes(map, tile, TileFormat.ParseTile(bytes));
                     Directory.CreateDirectory(dir);
                     // The raw downloaded bytes are cached, possibly still gzipped, and only after
@@ -91,7 +91,7 @@ namespace GoMap.Scripts
             yield return DoInThreadPool(job, onDataOrError);
         }
 
-        private static byte[] Decompreess(byte[] data)
+        private static byte[] Decompress(byte[] data)
         {
             // 0x1F 0x8B is the gzip magic header. Any other payload is taken as already
             // uncompressed and passed through unchanged.
